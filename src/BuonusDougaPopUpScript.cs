@@ -39,7 +39,7 @@ public class BuonusDougaPopUpScript : PopupScript
     public void BuonusDougaPopupDraw(EN_POPUP_TYPE type,char[] pointChar, float time = 0.0f, float bai = 0.0f, int num = 0)
     {
         // コインアップボーナス
-        if (type == EN_POPUP_TYPE.POPUP_DOUGA_COINUP)
+        if (type == EN_POPUP_TYPE.POPUP_DOUGA_COURCEPOINT_SET)
         {
 
 

@@ -444,13 +444,12 @@ public class NewCarListScript : MonoBehaviour
                 LvPoint = PDataMSc.ExNPCStatusData.param[PDataMSc.GameData.NpcLv[DataNum] + Uplv].LvPoint[DataNum];
                 LvPointKeta = PDataMSc.ExNPCStatusData.param[PDataMSc.GameData.NpcLv[DataNum] + Uplv].LvPointKeta[DataNum];
 
-                // Unlike the first pass, this speed is not scaled by 0.2, while NowStatus is.
-                // PayStatus for batches of more than one level therefore mixes both scales.
                 LvStatus = PDataMSc.ExNPCStatusData.param[PDataMSc.GameData.NpcLv[DataNum] + Uplv + 1].LvSpeed[DataNum];
                 LvStatus *= PDataMSc.NpcSkillNpcSpeedBai;
                 LvStatus *= PDataMSc.NpcSkillAllSpeedBai;
                 LvStatus *= PDataMSc.NpcSkillData.ThisCarMaxSpeedBai[DataNum];
                 LvStatus *= PDataMSc.PartsSkillNpcSpeed;
+                LvStatus *= 0.2f;
 
                 LvStatusKeta = PDataMSc.ExNPCStatusData.param[PDataMSc.GameData.NpcLv[DataNum] + Uplv + 1].LvSpeedKeta[DataNum];
 

@@ -127,6 +127,48 @@ public class GameDataClass
     public EN_PowerUpNumMode CarShopUpNum;
 }
 
+//NPC番号別のスキル倍率
+public class NPCSkillDataClass
+{
+    //プレイヤー車
+    public float[] PlayerMaxSpeedBai;
+    public float[] PlayerTorqueBai;
+    public float[] PlayerGripBai;
+    public float[] PlayerTruckPointBai;
+    //その車種
+    public float[] ThisCarMaxSpeedBai;
+    public float[] ThisCarTruckPointBai;
+    //NPC車
+    public float[] NPCMaxSpeedBai;
+    public float[] NPCTruckPointBai;
+    //すべての車
+    public float[] AllCarMaxSpeedBai;
+    public float[] AllCarTruckPointBai;
+    //ボス戦
+    public float[] BossPointBai;
+    //動画
+    public float[] MoviePointBai;
+    public float[] MovieAutoSpeedBai;
+    public float[] MovieNPCSpeedBai;
+    public int[] MovieActiveTimePlus;
+    //オートタップ
+    public float[] PlayerAutoSpeedBai;
+    //クリティカル
+    public float[] CriticalTorqueBai;
+    public float[] CriticalKakurituPlus;
+}
+
+//パーツ番号別のスキル
+public class PartsSkillDataClass
+{
+    public EN_PARTS_SKILL SkillType1;
+    public double SkillParam1;
+    public int SkillParam1Keta;
+    public EN_PARTS_SKILL SkillType2;
+    public double SkillParam2;
+    public int SkillParam2Keta;
+}
+
 public class PlayerDataManagerScript : SingletonMonoBehaviour<PlayerDataManagerScript>
 {
 

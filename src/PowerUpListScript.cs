@@ -323,7 +323,7 @@ public class PowerUpListScript : MonoBehaviour {
             }
         }
 
-        if (DataType == EN_POWERUP_DATA_TYPE.POWER)
+        if (DataType == EN_POWERUP_DATA_TYPE.TUNE_POWER)
         {
             // Stored levels are zero-based, and the display adds one. So PowerLv 0 shows as level
             // 1, and table row PowerLv holds the current level's values.
@@ -1101,6 +1101,7 @@ public class PowerUpListScript : MonoBehaviour {
 
         // Uplv levels are bought for the total PayPoint computed in the last redraw. The price
         // therefore depends on a redraw having run after the last money change.
+        CheckLockLv();
         MainMSc.LvUpBuy(DataType,Uplv, PayPoint, PayPointKeta);
 
     }

@@ -88,7 +88,7 @@ public class PurchaseListScript : MonoBehaviour {
 
         this.gameObject.SetActive(true);
 
-        if(PurchaseType == EN_PURCHASE_TYPE.PURCHASE_COIN) {
+        if(PurchaseType == EN_PURCHASE_TYPE.PURCHASE_GETCOIN) {
 
             // Coin pack value scales with rank base points and laps plus one, so lap 0 still pays
             // the base; e.g. base 50 on lap 2 gives 150 before the two skill multipliers.

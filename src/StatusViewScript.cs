@@ -343,7 +343,7 @@ public class StatusViewScript : MonoBehaviour
             BattleUnderPanelObj.SetActive(false);
             BattleUperPanelObj.SetActive(false);
             StagePosRedraw(0);
-            if(PDataMSc.GameData.BossMode == EN_BossMode.Boss_None){
+            if(PDataMSc.GameData.BossMode == EN_BossMode.Boss_Non){
                 BossTryBtnObj.SetActive(false);
                 StageLapObj.SetActive(true);
                 LapRedraw();
@@ -354,7 +354,7 @@ public class StatusViewScript : MonoBehaviour
         }
         // This runs after the block above and overrides it, so for any mode other than None or
         // Stay the give-up layout wins.
-        if(PDataMSc.GameData.BossMode == EN_BossMode.Boss_None){
+        if(PDataMSc.GameData.BossMode == EN_BossMode.Boss_Non){
         }else if(PDataMSc.GameData.BossMode == EN_BossMode.Boss_Stay){
             BossTryBtnObj.SetActive(true);
         }else{

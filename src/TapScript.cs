@@ -166,7 +166,7 @@ public class TapScript : MonoBehaviour
             PDataMSc.GameData.TotalTapNum++ ;
             CritcalKaku = 10;
             CritcalKaku += (PDataMSc.NpcSkillCriticalKakurituPlus);
-            CritcalKaku += PDataMSc.PartsSkillCriticalKaku;
+            CritcalKaku += (float)PDataMSc.PartsSkillCriticalKaku;
             // Whole-number roll from 0 to 99; with the base 10 and no bonuses, a roll of 0 to 10
             // gives a critical, 11 of the 100 values.
             RandomNum =(int) Random.Range(0.0f, 100.0f);
