@@ -111,6 +111,8 @@ public class PurchaseListScript : MonoBehaviour {
 
             SetumeiText.SetText("コイン獲得 " + new string(StatusChars));
 
+            BuyBtnLockFlg = false;
+
             UseDiaNum = 100;
 
         } else if(PurchaseType == EN_PURCHASE_TYPE.PURCHASE_POWERUP) {

@@ -1,0 +1,38 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// JOBS.md の仕事ごとに 1 つ、起動と同じシーンとコマンドで確かめる。
+/// </summary>
+public class JobTests : GameTest
+{
+    [Fact]
+    public void TitleFadesInThenStartLoadsMainScene()
+    {
+        TitleManagerScript title = Find<TitleManagerScript>("TitleManager");
+        Assert.True(title.ButtonLock);
+        Run("wait 1");
+        Assert.False(title.ButtonLock);
+        Assert.Null(GameObject.Find("Fade"));
+        Run("TitleManager StartTap", "wait 0.4");
+        Assert.True(Object.FindObjectOfType<CanvasGroup>().alpha > 0.5f);
+        Assert.Equal("TitleScene", Engine.ActiveScene);
+        Run("wait 1");
+        Assert.Equal("MainScene", Engine.ActiveScene);
+        Assert.NotNull(Main);
+    }
+
+    [Fact]
+    public void TapsDriveTheCarAndLapsPayCoins()
+    {
+        ToMain();
+        Assert.Equal("0", Text("PointText"));
+        Tap(20);
+        Assert.NotEqual("0", Text("SpeedNumText"));
+        Run("wait 20");
+        Assert.True(Data.LapNum > 0);
+        Assert.True(Data.NowMoney > 0);
+        Assert.Equal(Data.LapNum.ToString(), Text("StageLapNowText"));
+    }
+}
