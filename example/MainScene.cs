@@ -101,6 +101,7 @@ public static partial class Scenes
         for (int i = 0; i < purchaseRows.Length; i++)
         {
             purchaseRows[i] = Row<PurchaseListScript>(purchase, "PurchaseRow_" + (EN_PURCHASE_TYPE)i, main, "PurchaseType", (EN_PURCHASE_TYPE)i);
+            Group(purchaseRows[i], "HatudouBackObj", null, "ZanTimeText");
             if (i >= (int)EN_PURCHASE_TYPE.PURCHASE_BUY1) purchaseRows[i].gameObject.AddComponent<BuyScript>();
         }
         Set(purchase, "PurchaseListSc", purchaseRows);

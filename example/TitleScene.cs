@@ -3,7 +3,7 @@ using static SceneKit;
 
 /// <summary>
 /// TitleScene：シーンをまたいで残る PlayerDataManager、SoundManager、AdManager と、
-/// タイトル画面（フェード付き）、設定ダイアログ。
+/// タイトル画面（フェード付き）、設定ダイアログ（「Opener Open SettingDialog」で開く）。
 /// </summary>
 public static partial class Scenes
 {
@@ -28,6 +28,7 @@ public static partial class Scenes
         GameObject fade = Obj("Fade", canvas, false);
         fade.AddComponent<CanvasGroup>();
         Set(title, "FadeSc", fade.AddComponent<FadeCanvasScript>());
-        Add<SettingDialogScript>("SettingDialog", canvas, false);
+        SettingDialogScript setting = Add<SettingDialogScript>("SettingDialog", canvas, false);
+        Set(Add<Opener>("Opener", canvas), "Targets", new[] { setting.gameObject });
     }
 }

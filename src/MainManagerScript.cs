@@ -644,6 +644,7 @@ public class MainManagerScript : MonoBehaviour
         }
 
         PowerUpMenuSc.MenuRedraw();
+        SetTotalPowerTorque(true);
         TapSc.SetCarStatus();
         StatusViewSc.PointRedraw();
         SaveFlg = true;
