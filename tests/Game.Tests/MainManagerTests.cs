@@ -7,41 +7,18 @@ using Xunit;
 /// MainManagerScript の決まりごと：桁付きの数値、お金、レベル購入、パーツスキル、ミッション、課金石ショップ。
 /// お金やショップは例と同じシーンビルダーでメインシーンを組み、準備が済んでから呼ぶ。
 /// </summary>
-public class MainManagerTests : IDisposable
+public class MainManagerTests : GameTest
 {
-    readonly string dir = Path.Combine(Path.GetTempPath(), "mainmanager-" + Guid.NewGuid().ToString("N"));
-    readonly string oldPath = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
-
-    public MainManagerTests()
-    {
-        Directory.CreateDirectory(dir);
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
-    }
-
-    public void Dispose()
-    {
-        Engine.Reset();
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", oldPath);
-        Directory.Delete(dir, true);
-    }
-
     static double V(double num, int keta) => num * Math.Pow(10, keta);
     static MainManagerScript Bare() => new GameObject("Main").AddComponent<MainManagerScript>();
-    static PlayerDataManagerScript P => PlayerDataManagerScript.Instance;
-    static GameDataClass G => P.GameData;
+    static PlayerDataManagerScript P => PData;
+    static GameDataClass G => Data;
 
     // タイトルからメインシーンへ、TAPSTATUS_OK まで回す
-    static MainManagerScript Boot()
+    MainManagerScript Boot()
     {
-        Engine.Reset();
-        Scenes.Register();
-        Engine.LoadScene("TitleScene");
-        Engine.LoadScene("MainScene");
-        MainManagerScript main = UnityEngine.Object.FindObjectOfType<MainManagerScript>();
-        for (int i = 0; i < 30 && main.GameStatus != EN_GAME_STATE.TAPSTATUS_OK; i++) Engine.Frame(1f / 30);
-        Assert.Equal(EN_GAME_STATE.TAPSTATUS_OK, main.GameStatus);
-        Assert.Empty(Engine.Errors);
-        return main;
+        ToMain();
+        return Main;
     }
 
     [Theory]
