@@ -45,6 +45,9 @@ public abstract class GameTest : IDisposable
         return output;
     }
 
+    // 画面に出ているか（"親/子" の道筋も可）
+    protected static bool Shown(string path) => GameObject.Find(path) != null;
+
     // 画面のテキスト（name: text）
     protected static List<string> Screen => Host.Show();
     protected static string Text(string name) =>

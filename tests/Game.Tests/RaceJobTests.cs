@@ -26,7 +26,6 @@ public class RaceJobTests : GameTest
         Data.PowerLv = Data.TorqueLv = 24;
     });
 
-    static bool Shown(string name) => GameObject.Find(name) != null;
     static int Stars => Enumerable.Range(0, 5).Count(i => GameObject.Find($"LicenseStar[{i}]").GetComponent<Image>().sprite.name == "LicenseStarPre[1]");
 
     [Fact]

@@ -11,7 +11,6 @@ public class ScreenJobTests : GameTest
 {
     static AdManager Ad => AdManager.Instance;
     static BannerView Banner => (BannerView)Get(Ad, "bannerView");
-    static bool Active(string name) => GameObject.Find(name) != null;
 
     [Fact] // 13
     public void SettingsPopupTogglesSavedSoundAndOpensLinks()
@@ -41,7 +40,7 @@ public class ScreenJobTests : GameTest
         Assert.Equal("https://line.me/R/ti/p/%40example_studio", Application.LastOpenedURL);
         Assert.True(Main.TapNGFlg && Main.PopUpFlg);
         Run("LineDialog CloseButtonOn");
-        Assert.False(Active("LineDialog"));
+        Assert.False(Shown("LineDialog"));
         Assert.False(Main.TapNGFlg || Main.PopUpFlg);
     }
 
@@ -78,7 +77,7 @@ public class ScreenJobTests : GameTest
         Assert.Equal(0f, Time.timeScale);
         Assert.False(Banner.IsVisible);
         Run(close);
-        Assert.False(web.GetVisibility() || PData.MyWebDialogFlg || Active("WebView"));
+        Assert.False(web.GetVisibility() || PData.MyWebDialogFlg || Shown("WebView"));
         Assert.True(web == null); // 閉じたページは破棄
         Assert.Equal(1f, Time.timeScale);
         Assert.True(Banner.IsVisible);
@@ -111,26 +110,26 @@ public class ScreenJobTests : GameTest
     {
         ToMain();
         Run("Opener Open Dialog", "Dialog DialogView 0", "wait 0.1");
-        Assert.True(Active("DialogBack") && Active("Count0") && Active("Count1"));
+        Assert.True(Shown("DialogBack") && Shown("Count0") && Shown("Count1"));
         Run("wait 2.6");
         DialogScript dialog = Find<DialogScript>("Dialog");
         Assert.True((bool)Get(dialog, "Count3Flg") && (bool)Get(dialog, "Count1Flg"));
-        Assert.False(Active("DialogBack"));
+        Assert.False(Shown("DialogBack"));
         Run("wait 1");
-        Assert.False(Active("Dialog"));
+        Assert.False(Shown("Dialog"));
 
         Run("Opener Open Dialog", "Dialog DialogView 1");
-        Assert.True(Active("HomeBtnObj") && Active("RestartBtnObj") && Active("StartBtnObj"));
+        Assert.True(Shown("HomeBtnObj") && Shown("RestartBtnObj") && Shown("StartBtnObj"));
         Time.timeScale = 0; // 一時停止中
         Run("Dialog StartBtnOn");
-        Assert.False(Active("Dialog"));
+        Assert.False(Shown("Dialog"));
         Assert.Equal(1f, Time.timeScale);
 
         object interstitial = Get(Ad, "interstitial");
         Run("Opener Open Dialog", "Dialog DialogView 2", "wait 1");
-        Assert.True(Active("ResultObj") && !Active("HomeBtnObj"));
+        Assert.True(Shown("ResultObj") && !Shown("HomeBtnObj"));
         Run("wait 1.1");
-        Assert.True(Active("HomeBtnObj") && Active("ScoreObj"));
+        Assert.True(Shown("HomeBtnObj") && Shown("ScoreObj"));
         Assert.Equal(160f, GameObject.Find("RestartBtnObj").transform.localPosition.x);
         Assert.Equal(19, Data.ReviewCt);
         Assert.NotSame(interstitial, Get(Ad, "interstitial")); // インタースティシャルを見せて次を読んだ
@@ -146,7 +145,7 @@ public class ScreenJobTests : GameTest
     {
         Run("wait 1", "Opener Open SettingDialog", "wait 0.1");
         Assert.Equal("SOUND   ON", Text("SoundLabel"));
-        Assert.True(Active("KounyuBtnObj"));
+        Assert.True(Shown("KounyuBtnObj"));
         Run("SettingDialog SoundButtonOn");
         Assert.Equal("SOUND   OFF", Text("SoundLabel"));
         Assert.True(SoundManager.Instance.volume.Mute);
@@ -158,7 +157,7 @@ public class ScreenJobTests : GameTest
         Assert.Equal("http://studio.example/privacy_policy.html", Application.LastOpenedURL);
         Data.KoukokuSakujyoFlg = true;
         Run("SettingDialog ReDraw");
-        Assert.False(Active("KounyuBtnObj"));
+        Assert.False(Shown("KounyuBtnObj"));
     }
 
     [Fact] // 22

@@ -10,7 +10,6 @@ public class ShopJobTests : GameTest
 {
     // 道筋（"行/テキスト"）のテキスト。隠れていれば null
     static string T(string path) => GameObject.Find(path)?.GetComponent<TMPro.TMP_Text>()?.text;
-    static bool On(string path) => GameObject.Find(path) != null;
     static double Money => Data.NowMoney * Math.Pow(10, Data.NowMoneyKeta);
     void Redraw() { Main.StatusRedrawFlg = true; Run("wait 0.1"); }
 
@@ -35,12 +34,12 @@ public class ShopJobTests : GameTest
         Run("PowerUpMenu UpNumBtnOn", "wait 0.1");
         Assert.Equal(("x1", "+1"), (Text("UpNum"), T("PowerRow_TUNE_POWER/UpLvNumText")));
         Run("PowerUpMenu TorqueBtnOn", "wait 0.1");
-        Assert.False(On("PowerRow_TUNE_POWER"));
+        Assert.False(Shown("PowerRow_TUNE_POWER"));
         Assert.Equal("3.45", Text("TotalTorqTextParam"));
 
         // カーショップ：車の行、PPS、自分の x1/x10
         Run("PowerUpMenu CarShopBtnOn", "wait 0.1");
-        Assert.False(On("TotalPowTextParam"));
+        Assert.False(Shown("TotalPowTextParam"));
         Assert.Equal(("0", "268", "+1"), (Text("TotalPPSTextParam"), T("CarRow_0/UseMoneyText"), T("CarRow_0/UpLvNumText")));
         Run("PowerUpMenu UpNumBtnOn", "wait 0.1");
         Assert.Equal(("x10", "+3"), (Text("UpNum"), T("CarRow_0/UpLvNumText")));
@@ -48,7 +47,7 @@ public class ShopJobTests : GameTest
         // パーツショップ：ショップポイントと次のパーツ
         Run("PowerUpMenu PartsShopBtnOn", "wait 0.1");
         Redraw();
-        Assert.False(On("CarRow_0"));
+        Assert.False(Shown("CarRow_0"));
         Assert.Equal(("20", "10"), (Text("TotalShopPointTextParam"), T("PartsRow_BUY/UsePointText")));
 
         // 課金石ショップ：石の数、コイン、次の倍率の段だけ
@@ -56,7 +55,7 @@ public class ShopJobTests : GameTest
         Redraw();
         Assert.Equal("300", Text("TotalKakinPointTextParam"));
         Assert.StartsWith("コイン獲得 ", T("PurchaseRow_PURCHASE_GETCOIN/SetumeiText"));
-        Assert.True(On("PurchaseRow_PURCHASE_COINBAI15") && !On("PurchaseRow_PURCHASE_COINBAI20"));
+        Assert.True(Shown("PurchaseRow_PURCHASE_COINBAI15") && !Shown("PurchaseRow_PURCHASE_COINBAI20"));
     }
 
     [Fact]
@@ -103,12 +102,12 @@ public class ShopJobTests : GameTest
         Data.NowMoneyKeta = 6;
         Run("PowerUpMenu CarShopBtnOn", "wait 0.1");
         Assert.Equal("268", T("CarRow_0/UseMoneyText"));
-        Assert.False(On("NpcCar1"));
+        Assert.False(Shown("NpcCar1"));
         Run("CarRow_0 BuyBtnOn", "wait 0.1");
         Assert.Equal((1, 1e6 - 268), (Data.NpcLv[0], Money));
         Assert.Equal("1", T("CarRow_0/LvNumText"));
         Assert.NotEqual("0", Text("TotalPPSTextParam"));
-        Assert.True(On("NpcCar1"));
+        Assert.True(Shown("NpcCar1"));
         Run("wait 1");
         Assert.True(Find<Animator>("NpcCar1").GetFloat("PlaySpeed") > 0);
 
@@ -124,7 +123,7 @@ public class ShopJobTests : GameTest
         Run("CarRow_0 IconBtnOn");
         Assert.Equal(("11", "70.2", Text("TotalPPSTextParam")), (T("NpcPopup/TextCarLv"), T("NpcPopup/TextCarSpeed"), T("NpcPopup/TextCarPPS")));
         Assert.Equal(("x1.10", "15"), (T("NpcPopup/TextSkillBairitu[0]"), T("NpcPopup/TextSkillLv[1]")));
-        Assert.True(On("NpcPopup/KaihouCheckObj[0]") && !On("NpcPopup/KaihouCheckObj[1]"));
+        Assert.True(Shown("NpcPopup/KaihouCheckObj[0]") && !Shown("NpcPopup/KaihouCheckObj[1]"));
         Run("NpcPopup Button0", "PowerUpMenu MyCarBtnOn", "wait 0.1");
         Assert.Equal("37.9", Text("TotalPowTextParam"));
     }
@@ -135,7 +134,7 @@ public class ShopJobTests : GameTest
         ToMain();
         Data.TenseiPoint = 100;
         Run("PowerUpMenu PartsShopBtnOn", "wait 0.1");
-        Assert.False(On("PartsRow_1"));
+        Assert.False(Shown("PartsRow_1"));
         Run("PartsRow_BUY BuyBtnOn", "wait 0.1");
         Assert.Equal((1, 90.0), (Data.PartsLv[0], Data.TenseiPoint));
         Assert.Equal(("90", "1", "1"), (Text("TotalShopPointTextParam"), T("PartsRow_BUY/LvNumText"), T("PartsRow_1/LvNumText")));
@@ -165,11 +164,11 @@ public class ShopJobTests : GameTest
         Data.PurchaserPowerTime = DateTime.Now.AddSeconds(-1);
         Redraw();
         Assert.Equal(1.0, Data.PurchaserPowerBai);
-        Assert.True(On("PurchaseRow_PURCHASE_POWERUP/KounyuBtnObj") && !On("PurchaseRow_PURCHASE_POWERUP/HatudouBack"));
+        Assert.True(Shown("PurchaseRow_PURCHASE_POWERUP/KounyuBtnObj") && !Shown("PurchaseRow_PURCHASE_POWERUP/HatudouBack"));
 
         Run("PurchaseRow_PURCHASE_COINBAI15 BuyBtnOn", "DiaUsePopup BuyBtnOn", "wait 0.1");
         Assert.Equal((550, 1.5f), (Data.KakinStone, Data.PurchaserCoinBaiLv));
-        Assert.True(!On("PurchaseRow_PURCHASE_COINBAI15") && On("PurchaseRow_PURCHASE_COINBAI20"));
+        Assert.True(!Shown("PurchaseRow_PURCHASE_COINBAI15") && Shown("PurchaseRow_PURCHASE_COINBAI20"));
 
         Data.KakinStone = 50;
         Run("PurchaseRow_PURCHASE_GETCOIN BuyBtnOn", "DiaUsePopup BuyBtnOn", "wait 0.1");
@@ -188,12 +187,12 @@ public class ShopJobTests : GameTest
         Run("StatusView MissionBtnOn");
         const string row = "MissionRow_MISSION_TOTAL_TAP/";
         Assert.Equal(("100", "100", "5"), (T(row + "NowScoreText"), T(row + "ClearScoreText"), T(row + "HousyuNumText")));
-        Assert.True(On(row + "GetButton"));
-        Assert.False(On("MissionRow_MISSION_TOTAL_COIN/GetButton"));
+        Assert.True(Shown(row + "GetButton"));
+        Assert.False(Shown("MissionRow_MISSION_TOTAL_COIN/GetButton"));
         Run("MissionRow_MISSION_TOTAL_TAP HouSyuButonOn");
         Assert.Equal((5, 1), (Data.KakinStone, Data.MissionLv[1]));
         Assert.Equal(("500", "10"), (T(row + "ClearScoreText"), T(row + "HousyuNumText")));
-        Assert.False(On(row + "GetButton"));
+        Assert.False(Shown(row + "GetButton"));
         Run("MissionPopup Button0", "wait 0.1");
         Assert.Null(Text("MissionBadge"));
     }
