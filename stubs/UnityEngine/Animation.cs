@@ -27,12 +27,10 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        public float speed = 1f;
         // シーンが与えるクリップ（ステート名はどれもこのクリップを指す）
         public AnimationClip clip;
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         float clipTime;
-        public float NormalizedTime => clip == null ? 0 : clipTime / clip.length;
 
         public void SetFloat(string name, float value) => floats[name] = value;
         public float GetFloat(string name) => floats.TryGetValue(name, out float v) ? v : 0f;
@@ -47,7 +45,7 @@ namespace UnityEngine
         internal override void EngineTick(float dt)
         {
             if (clip == null || clip.length <= 0) return;
-            float rate = speed * (clip.speedParameter == null ? 1f : GetFloat(clip.speedParameter));
+            float rate = (clip.speedParameter == null ? 1f : GetFloat(clip.speedParameter));
             if (rate <= 0 || (!clip.loop && clipTime >= clip.length)) return;
             float from = clipTime, to = clipTime + dt * rate;
             while (gameObject.activeInHierarchy && enabled)
@@ -75,14 +73,9 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public struct MainModule
-        {
-            internal ParticleSystem owner;
-            public float simulationSpeed { get => owner.simSpeed; set => owner.simSpeed = value; }
-        }
-        internal float simSpeed = 1f;
+        public struct MainModule { }
         public bool isPlaying { get; private set; }
-        public MainModule main => new MainModule { owner = this };
+        public MainModule main => new MainModule();
         public void Play() => isPlaying = true;
         public void Stop() => isPlaying = false;
     }
@@ -90,12 +83,10 @@ namespace UnityEngine
     public class CanvasGroup : Component
     {
         public float alpha = 1f;
-        public bool interactable = true, blocksRaycasts = true;
     }
 
     public class Camera : Behaviour
     {
-        public static Camera main => Object.FindObjectOfType<Camera>();
     }
 
     public class Canvas : Behaviour

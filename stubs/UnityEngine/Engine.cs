@@ -280,7 +280,7 @@ namespace UnityEngine
             RectTransform from = (RectTransform)src.transform, to = (RectTransform)go.transform;
             to.localPosition = from.localPosition; to.localRotation = from.localRotation; to.localScale = from.localScale;
             to.anchorMin = from.anchorMin; to.anchorMax = from.anchorMax; to.pivot = from.pivot;
-            to.anchoredPosition = from.anchoredPosition; to.sizeDelta = from.sizeDelta;
+            to.sizeDelta = from.sizeDelta;
             foreach (Component c in src.components)
             {
                 if (c is Transform || c.destroyed) continue;

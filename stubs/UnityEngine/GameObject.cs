@@ -61,18 +61,6 @@ namespace UnityEngine
             foreach (Component c in components) if (c is T t && !c.destroyed) list.Add(t);
             return list.ToArray();
         }
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            if (!includeInactive && !activeInHierarchy) return default;
-            T own = GetComponent<T>();
-            if (own != null) return own;
-            foreach (Transform child in transform.children)
-            {
-                T found = child.gameObject.GetComponentInChildren<T>(includeInactive);
-                if (found != null) return found;
-            }
-            return default;
-        }
         public T GetComponentInParent<T>()
         {
             for (Transform t = transform; t != null; t = t.parent)

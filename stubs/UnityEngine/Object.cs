@@ -2,9 +2,6 @@
 // "destroyed equals null" rule, Instantiate (copies a GameObject tree with its components and points
 // references inside the tree at the copies), Destroy, DontDestroyOnLoad and FindObjectOfType.
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -32,7 +29,6 @@ namespace UnityEngine
             else if (o is Component c) c.gameObject.RemoveComponent(c);
             else o.destroyed = true;
         }
-        public static void Destroy(Object o, float t) => Destroy(o);
 
         public static void DontDestroyOnLoad(Object o)
         {

@@ -2,7 +2,6 @@
 // phone), Debug (to standard output), Resources (plain text data files beside the program),
 // ScriptableObject, Sprite, AudioClip, yield instructions and the platform enums.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
@@ -16,7 +15,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static int frameCount => Engine.FrameCount;
         internal static void Advance(float dt)
         {
             unscaledDeltaTime = dt;
@@ -68,7 +66,6 @@ namespace UnityEngine
     {
         public static bool Quiet;
         public static void Log(object message) { if (!Quiet) Console.WriteLine(message); }
-        public static void LogWarning(object message) => Log(message);
         public static void LogError(object message) => Console.Error.WriteLine(message);
     }
 
