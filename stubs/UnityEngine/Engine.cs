@@ -258,16 +258,12 @@ namespace UnityEngine
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             List<Component> made = new List<Component>();
             GameObject copy = CopyObject(src, map, made);
-            foreach (Component c in made) CopyFields((Component)FindKey(map, c), c, map);
+            foreach (var pair in map)
+                if (pair.Key is Component from && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);
             copy.transform.SetParent(parent);
             if (building != null) { building.AddRange(made); return copy; }
             foreach (Component c in made) if (!c.destroyed && c.gameObject.activeInHierarchy) Wake(c);
             return copy;
-        }
-        static Object FindKey(Dictionary<Object, Object> map, Object value)
-        {
-            foreach (var kv in map) if (ReferenceEquals(kv.Value, value)) return kv.Key;
-            return null;
         }
         static GameObject CopyObject(GameObject src, Dictionary<Object, Object> map, List<Component> made)
         {
