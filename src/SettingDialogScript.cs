@@ -75,6 +75,12 @@ public class SettingDialogScript : MonoBehaviour {
     private void SetSoundData(bool mflg, bool saveflg = false)
     {
         SingletonMonoBehaviour<SoundManager>.Instance.SoundMute(mflg);
+        // 選んだ状態をセーブする
+        if (saveflg)
+        {
+            SingletonMonoBehaviour<PlayerDataManagerScript>.Instance.GameData.SoundMute = mflg;
+            SingletonMonoBehaviour<PlayerDataManagerScript>.Instance.SaveData();
+        }
     }
     
     // ツイッターリンク

@@ -148,9 +148,9 @@ public class ScreenJobTests : GameTest
         Assert.True(Shown("KounyuBtnObj"));
         Run("SettingDialog SoundButtonOn");
         Assert.Equal("SOUND   OFF", Text("SoundLabel"));
-        Assert.True(SoundManager.Instance.volume.Mute);
+        Assert.True(SoundManager.Instance.volume.Mute && Data.SoundMute);
         Run("SettingDialog SoundButtonOn");
-        Assert.False(SoundManager.Instance.volume.Mute);
+        Assert.False(SoundManager.Instance.volume.Mute || Data.SoundMute);
         Run("SettingDialog TwitterButtonOn");
         Assert.Equal("https://twitter.com/example_studio", Application.LastOpenedURL);
         Run("SettingDialog HttpJumpButtonOn");
@@ -158,6 +158,9 @@ public class ScreenJobTests : GameTest
         Data.KoukokuSakujyoFlg = true;
         Run("SettingDialog ReDraw");
         Assert.False(Shown("KounyuBtnObj"));
+        Run("SettingDialog SoundButtonOn");
+        Host.Start(); // 次の起動は選んだミュートを読み戻す
+        Assert.True(Data.SoundMute && SoundManager.Instance.volume.Mute);
     }
 
     [Fact] // 22
