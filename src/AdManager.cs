@@ -320,8 +320,8 @@ public class AdManager : SingletonMonoBehaviour<AdManager> {
 		if(PDataMSc.GameData.KoukokuSakujyoFlg == true) {
 			return;
 		}
-		// The old instance is destroyed only after a close or a failed load; on the first request
-		// there is nothing to destroy.
+		// The old instance is destroyed after a close, a failed load, or a show before it loaded;
+		// on the first request there is nothing to destroy.
 		if (is_close_interstitial == true) {
 			if (interstitial != null) {
 				interstitial.Destroy ();
@@ -364,6 +364,8 @@ public class AdManager : SingletonMonoBehaviour<AdManager> {
 				ret = true;
 			} else if(Application.internetReachability != NetworkReachability.NotReachable)	{
 				//オフラインでなければもう一度オブジェクトを作り、動画を取得
+				// 読み込み中の古いオブジェクトも作り直す前に破棄させる
+				is_close_interstitial = true;
 				RequestInterstitial ();
 			}
 		}else if(Application.internetReachability != NetworkReachability.NotReachable)	{
@@ -429,6 +431,9 @@ public class AdManager : SingletonMonoBehaviour<AdManager> {
 		if(BGMPauseFlg == true) {
 			Debug.Log("BGM ポーズ解除");
 
+			// 閉じた時の処理は通らないので、ここでプレイヤーのミュート設定に戻す
+			SingletonMonoBehaviour<SoundManager>.Instance.SoundMute(
+				SingletonMonoBehaviour<PlayerDataManagerScript>.Instance.GameData.SoundMute);
 			BGMPauseFlg = false;
 			if(CheckBanner() == false) {
 				ShowBanner(); //バナー広告表示

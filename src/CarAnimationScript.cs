@@ -73,6 +73,8 @@ public class CarAnimationScript : MonoBehaviour {
 
 	}
 	public void BrakeOn(){
+		// クリティカルの残り時間で止まらないようにする
+		BrakeCount = 0;
 		BrakeParticle[0].Stop ();
 		BrakeParticle[1].Stop ();
 

@@ -45,16 +45,16 @@ public class LicenseUpPopupScript : PopupScript
         Para1 = PDataMSc.TotalPower;
         Para1Keta = PDataMSc.TotalPowerKeta;
         MainMSc.KetaView(ref Para1, ref Para1Keta, false);
-        // StatusChar is a fixed 10-char buffer reused for every figure; new string(StatusChar)
-        // takes all ten chars, not just Length.
+        // StatusChar is a fixed 10-char buffer reused for every figure, so only its first Length
+        // chars are taken.
         MainMSc.ToCharsNonAllocDouble(Para1, Para1Keta, ref StatusChar, ref Length);
-        OldPowerText.SetText(new string(StatusChar));
+        OldPowerText.SetText(new string(StatusChar, 0, Length));
 
         Para1 = PDataMSc.TotalTorque;
         Para1Keta = PDataMSc.TotalTorqueKeta;
         MainMSc.KetaView(ref Para1, ref Para1Keta, false);
         MainMSc.ToCharsNonAllocDouble(Para1, Para1Keta, ref StatusChar, ref Length);
-        OldTorqueText.SetText(new string(StatusChar));
+        OldTorqueText.SetText(new string(StatusChar, 0, Length));
 
         //合計パワートルク
         MainMSc.SetTotalPowerTorque(true);
@@ -62,13 +62,13 @@ public class LicenseUpPopupScript : PopupScript
         Para1Keta = PDataMSc.TotalPowerKeta;
         MainMSc.KetaView(ref Para1, ref Para1Keta, false);
         MainMSc.ToCharsNonAllocDouble(Para1, Para1Keta, ref StatusChar, ref Length);
-        NewPowerText.SetText(new string(StatusChar));
+        NewPowerText.SetText(new string(StatusChar, 0, Length));
 
         Para1 = PDataMSc.TotalTorque;
         Para1Keta = PDataMSc.TotalTorqueKeta;
         MainMSc.KetaView(ref Para1, ref Para1Keta, false);
         MainMSc.ToCharsNonAllocDouble(Para1, Para1Keta, ref StatusChar, ref Length);
-        NewTorqueText.SetText(new string(StatusChar));
+        NewTorqueText.SetText(new string(StatusChar, 0, Length));
 
         Vector3 LocalPos= Vector3.zero;
         float PosX=0;

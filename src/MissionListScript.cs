@@ -98,12 +98,12 @@ public class MissionListScript : MonoBehaviour
             // before the current value overwrites it.
             MainMSc.KetaView(ref ParaNum2, ref ParaNum2Keta, false);
             MainMSc.ToCharsNonAllocDouble(ParaNum2, ParaNum2Keta, ref StatusChar, ref Length);
-            TitleText.SetText(PDataMSc.ExMissionData.param[(int)DataType].Title + " " + new string(StatusChar));
-            ClearScoreText.SetText(new string(StatusChar));
+            TitleText.SetText(PDataMSc.ExMissionData.param[(int)DataType].Title + " " + new string(StatusChar, 0, Length));
+            ClearScoreText.SetText(new string(StatusChar, 0, Length));
 
             MainMSc.KetaView(ref ParaNum1, ref ParaNum1Keta, false);
             MainMSc.ToCharsNonAllocDouble(ParaNum1, ParaNum1Keta, ref StatusChar, ref Length);
-            NowScoreText.SetText(new string(StatusChar));
+            NowScoreText.SetText(new string(StatusChar, 0, Length));
         }
 
     }//public void MissionDraw()

@@ -383,6 +383,8 @@ public class NewCarListScript : MonoBehaviour
         }
 
         bool NextFlg = false;
+        // 未開放のスキルが残っていなければ開放の表示は出さない
+        NextSkillLv = int.MaxValue;
 
         // Unlocked skills show their icon. Only the first locked one shows the lock icon and its
         // level, and later locked ones are hidden. That first locked level becomes NextSkillLv,
@@ -610,8 +612,8 @@ public class NewCarListScript : MonoBehaviour
 
         NowLv += Uplv;
 
-        // NextSkillLv comes from the last StatusRedraw. When no locked skill remains it keeps its
-        // earlier value, so this test can pass again on later purchases.
+        // NextSkillLv comes from the last StatusRedraw. When no locked skill remains it is
+        // int.MaxValue, so no unlock is announced.
         if (NowLv >= NextSkillLv) {
             SkillNameView();
             SkillDataSet();

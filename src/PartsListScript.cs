@@ -68,12 +68,12 @@ public class PartsListScript : MonoBehaviour {
                     Para1Keta = 0;
                     MainMSc.KetaView(ref Para1, ref Para1Keta);
                     MainMSc.ToCharsNonAllocDouble(Para1, Para1Keta, ref StatusChars, ref Length);
-                    // The whole buffer is turned into the string, so chars past Length left over
-                    // from a longer earlier value also show.
-                    UsePointText.SetText(new string(StatusChars));
+                    // Only the chars before Length go into the string, so leftovers from a longer
+                    // earlier value do not show.
+                    UsePointText.SetText(new string(StatusChars, 0, Length));
                  
                     // ボタン
-                    if (PDataMSc.ExShopItemData.param[0].LvCost[i] >= PDataMSc.GameData.TenseiPoint) {
+                    if (PDataMSc.ExShopItemData.param[0].LvCost[i] > PDataMSc.GameData.TenseiPoint) {
                         BtnImage.sprite = BtnSpritePre[0];
                         BuyBtnLockFlg = true;
                     } else {
@@ -103,28 +103,28 @@ public class PartsListScript : MonoBehaviour {
                 gameObject.SetActive(true);
                 LvNumText.SetText("{0}", PDataMSc.GameData.PartsLv[partsno]);
                 
-                // The cost and multiplier tables are indexed by level minus 1, so level 1 reads
-                // row 0.
+                // The multiplier rows are indexed by level minus 1, so level 1 reads row 0. The
+                // cost is that of the next level, in the row at the current level.
                 Para1 = PDataMSc.ExShopItemData.param[PDataMSc.GameData.PartsLv[partsno] - 1].Skill1Bai[partsno];
                 Para1Keta = 0;
                 MainMSc.KetaView(ref Para1, ref Para1Keta);
                 MainMSc.ToCharsNonAllocDouble(Para1, Para1Keta, ref StatusChars, ref Length);
-                Skill1LvText.SetText(new string(StatusChars));
+                Skill1LvText.SetText(new string(StatusChars, 0, Length));
 
                 Para1 = PDataMSc.ExShopItemData.param[PDataMSc.GameData.PartsLv[partsno] - 1].Skill2Bai[partsno];
                 Para1Keta = 0;
                 MainMSc.KetaView(ref Para1, ref Para1Keta);
                 MainMSc.ToCharsNonAllocDouble(Para1, Para1Keta, ref StatusChars, ref Length);
-                Skill2LvText.SetText(new string(StatusChars));
+                Skill2LvText.SetText(new string(StatusChars, 0, Length));
 
-                Para1 = PDataMSc.ExShopItemData.param[PDataMSc.GameData.PartsLv[partsno] - 1].LvCost[partsno];
+                Para1 = PDataMSc.ExShopItemData.param[PDataMSc.GameData.PartsLv[partsno]].LvCost[partsno];
                 Para1Keta = 0;
                 MainMSc.KetaView(ref Para1, ref Para1Keta);
                 MainMSc.ToCharsNonAllocDouble(Para1, Para1Keta, ref StatusChars, ref Length);
-                UsePointText.SetText(new string(StatusChars));
+                UsePointText.SetText(new string(StatusChars, 0, Length));
                            
                 // ボタン
-                if (PDataMSc.ExShopItemData.param[PDataMSc.GameData.PartsLv[partsno] - 1].LvCost[partsno] >= PDataMSc.GameData.TenseiPoint) {
+                if (PDataMSc.ExShopItemData.param[PDataMSc.GameData.PartsLv[partsno]].LvCost[partsno] > PDataMSc.GameData.TenseiPoint) {
                     BtnImage.sprite = BtnSpritePre[0];
                     BuyBtnLockFlg = true;
                 } else {
@@ -132,7 +132,7 @@ public class PartsListScript : MonoBehaviour {
                     BuyBtnLockFlg = false;
                 }
             
-                NextPoint = PDataMSc.ExShopItemData.param[PDataMSc.GameData.PartsLv[partsno] - 1].LvCost[partsno];
+                NextPoint = PDataMSc.ExShopItemData.param[PDataMSc.GameData.PartsLv[partsno]].LvCost[partsno];
                 NextPointKeta = 0;
             }
         }

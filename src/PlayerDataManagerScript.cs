@@ -766,6 +766,11 @@ public class PlayerDataManagerScript : SingletonMonoBehaviour<PlayerDataManagerS
         {
             result = true;
         }
+        // 壊れたファイルの復号エラーなども読めなかったものとして扱う
+        catch (Exception)
+        {
+            result = true;
+        }
         return result;
     }
     public void SaveData()

@@ -115,6 +115,8 @@ public class PowerUpListScript : MonoBehaviour {
 
         CoinIconObj.SetActive(true);
         UpLvObj.SetActive(true);
+        // 最大レベルで消したボタンは、レベルが戻れば出す
+        BtnImage.gameObject.SetActive(true);
 
         BuyBtnLockFlg = true;
         IconBtnLockFlg = true;

@@ -50,18 +50,17 @@ public class PurchaseListScript : MonoBehaviour {
         Redrawtime-=Time.deltaTime;
         if(Redrawtime <= 0) {
             Redrawtime = 1;
-            // Only a running boost needs a periodic redraw; once its end time passes, Update stops
-            // redrawing, so the entry stays in its running state until DataRedraw is called from
-            // elsewhere.
-            if(PurchaseType == EN_PURCHASE_TYPE.PURCHASE_POWERUP && PDataMSc.GameData.PurchaserPowerTime > System.DateTime.Now) {
+            // Only a running boost needs a periodic redraw; the entry still shown running gets one
+            // more after its end time passes, which brings back the buy button.
+            if(PurchaseType == EN_PURCHASE_TYPE.PURCHASE_POWERUP && (PDataMSc.GameData.PurchaserPowerTime > System.DateTime.Now || HatudouBackObj.activeSelf)) {
 
                 DataRedraw();
 
-            } else if(PurchaseType == EN_PURCHASE_TYPE.PURCHASE_TAPBAI && PDataMSc.GameData.PurchaserTapTime > System.DateTime.Now) {
+            } else if(PurchaseType == EN_PURCHASE_TYPE.PURCHASE_TAPBAI && (PDataMSc.GameData.PurchaserTapTime > System.DateTime.Now || HatudouBackObj.activeSelf)) {
 
                 DataRedraw();
 
-            } else if(PurchaseType == EN_PURCHASE_TYPE.PURCHASE_AUTOTAP && PDataMSc.GameData.PurchaserAutoTime > System.DateTime.Now) {
+            } else if(PurchaseType == EN_PURCHASE_TYPE.PURCHASE_AUTOTAP && (PDataMSc.GameData.PurchaserAutoTime > System.DateTime.Now || HatudouBackObj.activeSelf)) {
 
                 DataRedraw();
 
@@ -109,7 +108,7 @@ public class PurchaseListScript : MonoBehaviour {
             // formatted coin text.
             MainMSc.ToCharsNonAllocDouble(Para1, Para1Keta, ref StatusChars, ref Length, 0, 0);
 
-            SetumeiText.SetText("コイン獲得 " + new string(StatusChars));
+            SetumeiText.SetText("コイン獲得 " + new string(StatusChars, 0, Length));
 
             BuyBtnLockFlg = false;
 

@@ -331,6 +331,12 @@ public class StatusViewScript : MonoBehaviour
             }
         }else{
             LicenseNumImage.sprite = BattleRankSpriteList[(int)PDataMSc.GameData.PlayerLicense];
+            // バトル中に消したボタンを戻す
+            LicenseBtnObj.gameObject.SetActive(true);
+            LicenseStarObj.SetActive(true);
+            LineBtnObj.SetActive(true);
+            SpecialBtnObj.SetActive(true);
+            SettingBtnObj.SetActive(true);
             PointObj.SetActive(true);
             StageProgressObj.SetActive(true);
             // A new car instance is made under StageCarObj on every call outside a battle, and
@@ -448,11 +454,11 @@ public class StatusViewScript : MonoBehaviour
         // ポイントゲット
         if(PDataMSc.BuonusPointTime > 0){
             BuonusTextObj1.SetActive(true);
-            // PointChars is shared with PointRedraw, and the whole array goes into the string, not
-            // just Length characters.
+            // PointChars is shared with PointRedraw, so only its first Length characters go into
+            // the string.
             MainMSc.ToCharsNonAllocDouble( PDataMSc.BuonusPoint, PDataMSc.BuonusPointKeta, ref PointChars, ref Length);
             
-            BuonusKoukaText1.SetText("獲得コイン：" + new string(PointChars));
+            BuonusKoukaText1.SetText("獲得コイン：" + new string(PointChars, 0, Length));
             BuonusTimeText1.SetText("");
 
         }

@@ -25,9 +25,8 @@ public class TenseiPopupScript : PopupScript
         int Keta = 0;
         MainMSc.KetaView(ref BaseShopPoint, ref Keta);
 
-        // Formats into a reused char buffer; the string is built from all ten chars, not only
-        // Length.
+        // Formats into a reused char buffer; the string is built from the first Length chars.
         MainMSc.ToCharsNonAllocDouble(BaseShopPoint, Keta, ref StatusChar, ref Length);
-        ShopPointText.SetText(new string(StatusChar));
+        ShopPointText.SetText(new string(StatusChar, 0, Length));
     }
 }

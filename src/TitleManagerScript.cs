@@ -43,6 +43,13 @@ public class TitleManagerScript : MonoBehaviour
     //スタートボタンを押した
     public void StartTap()
     {
+        // フェード中と二度目のタップは受けない
+        if (CheckButton())
+        {
+            return;
+        }
+        ButtonLock = true;
+
         //SE
         SingletonMonoBehaviour<SoundManager>.Instance.PlaySE(EN_SE_SYSTEM.SE_START_GO, false);
 

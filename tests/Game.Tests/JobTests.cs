@@ -12,10 +12,11 @@ public class JobTests : GameTest
     {
         TitleManagerScript title = Find<TitleManagerScript>("TitleManager");
         Assert.True(title.ButtonLock);
-        Run("wait 1");
+        Run("TitleManager StartTap", "wait 1"); // フェード中のタップは受けない
         Assert.False(title.ButtonLock);
         Assert.Null(GameObject.Find("Fade"));
-        Run("TitleManager StartTap", "wait 0.4");
+        Run("TitleManager StartTap", "TitleManager StartTap", "wait 0.4");
+        Assert.Equal(1, SoundManager.Instance.GetComponents<AudioSource>().Skip(3).Count(a => a.isPlaying)); // 二度目のタップも受けない
         Assert.True(Object.FindObjectOfType<CanvasGroup>().alpha > 0.5f);
         Assert.Equal("TitleScene", Engine.ActiveScene);
         Run("wait 1");

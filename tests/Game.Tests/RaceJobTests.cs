@@ -72,6 +72,7 @@ public class RaceJobTests : GameTest
         Assert.Equal(EN_BossMode.Boss_Non, Data.BossMode);
         Assert.Equal("0", Text("StageLapNowText"));
         Assert.Null(Text("BossGiveUpBtn"));
+        Assert.True(Shown("LicenseBtnObj") && Shown("LicenseStarObj") && Shown("SettingBtnObj")); // バトル中に消えたボタンが戻る
         Assert.Equal(promotion ? 0 : rank + 1, Stars);
         Assert.Equal(promotion ? EN_LICENSE_TYPE.LICENCE_G4 : EN_LICENSE_TYPE.LICENCE_G5, Data.PlayerLicense);
         Assert.Equal(promotion, Shown("LicenseUpPopup"));
@@ -101,6 +102,7 @@ public class RaceJobTests : GameTest
         Assert.Equal(EN_BossMode.Boss_Stay, Data.BossMode);
         Assert.Equal("BOSS TRY", Text("BossTryBtn"));
         Assert.Null(Text("BossGiveUpBtn"));
+        Assert.True(Shown("LicenseBtnObj") && Shown("LineBtnObj") && Shown("SpecialBtnObj"));
         Assert.False(Shown("BossCar1"));
         Assert.Equal("0", Text("PointText"));
         Assert.Equal(0, Data.PlayerRank);
@@ -112,6 +114,7 @@ public class RaceJobTests : GameTest
     {
         ToMainWith(() => { Data.PlayerRank = 25; Data.PowerLv = Data.TorqueLv = 499; Data.NowMoney = 5000; });
         Assert.Contains("UpLvNumText: 新たな始まり", Screen);
+        Assert.False(Shown("PowerRow_TUNE_POWER/BtnImage")); // 最大レベル
         Run("PowerRow_TUNE_TENSEI TenseiBtnOn", "wait 0.1");
         Assert.Equal("26", Text("StageText"));
         Assert.StartsWith("10", Text("ShopPointText"));
@@ -123,6 +126,7 @@ public class RaceJobTests : GameTest
         Assert.Equal("0", Text("PointText"));
         Assert.Equal("30", Text("TotalPowTextParam"));
         Assert.False(Shown("PowerRow_TUNE_TENSEI"));
+        Assert.True(Shown("PowerRow_TUNE_POWER/BtnImage"));
         Assert.Equal(25, Data.PlayerRank);
         Tap(30); // 車も新車に戻り、最高速は 30 まで
         Assert.InRange(double.Parse(Text("SpeedNumText")), 1, 30);

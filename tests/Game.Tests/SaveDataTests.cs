@@ -43,5 +43,12 @@ public class SaveDataTests : GameTest
         Assert.True(again.GameData.SoundMute);
         Assert.Equal(savedAt, again.GameData.SaveTime);
         Assert.True(SoundManager.Instance.volume.Mute);
+
+        // 途中で切れたセーブは新しいデータで始める
+        string file = Path.Combine(SaveFolder, "PDATA.bin");
+        File.WriteAllBytes(file, File.ReadAllBytes(file)[..^5]);
+        Host.Start();
+        Assert.Empty(Engine.Errors);
+        Assert.Equal((0.0, 0), (PData.GameData.NowMoney, PData.GameData.PowerLv));
     }
 }

@@ -42,7 +42,7 @@ public class ShopJobTests : GameTest
         Assert.False(Shown("TotalPowTextParam"));
         Assert.Equal(("0", "268", "+1"), (Text("TotalPPSTextParam"), T("CarRow_0/UseMoneyText"), T("CarRow_0/UpLvNumText")));
         Run("PowerUpMenu UpNumBtnOn", "wait 0.1");
-        Assert.Equal(("x10", "+3"), (Text("UpNum"), T("CarRow_0/UpLvNumText")));
+        Assert.Equal(("x10", "+3", "+9.5"), (Text("UpNum"), T("CarRow_0/UpLvNumText"), T("CarRow_0/UpSpeedNumText"))); // 速度はどの段も 0.2 倍
 
         // パーツショップ：ショップポイントと次のパーツ
         Run("PowerUpMenu PartsShopBtnOn", "wait 0.1");
@@ -126,6 +126,13 @@ public class ShopJobTests : GameTest
         Assert.True(Shown("NpcPopup/KaihouCheckObj[0]") && !Shown("NpcPopup/KaihouCheckObj[1]"));
         Run("NpcPopup Button0", "PowerUpMenu MyCarBtnOn", "wait 0.1");
         Assert.Equal("37.9", Text("TotalPowTextParam"));
+
+        // スキルを全部開いた後の購入では開放の表示は出ない
+        Data.NpcLv[0] = 30;
+        Data.NowMoneyKeta = 30;
+        Run("PowerUpMenu CarShopBtnOn", "wait 6", "CarRow_0 BuyBtnOn", "wait 0.1");
+        Assert.Equal(40, Data.NpcLv[0]);
+        Assert.False(Shown("CarRow_0/SkillNameBkObj"));
     }
 
     [Fact]
@@ -139,6 +146,7 @@ public class ShopJobTests : GameTest
         Assert.Equal((1, 90.0), (Data.PartsLv[0], Data.TenseiPoint));
         Assert.Equal(("90", "1", "1"), (Text("TotalShopPointTextParam"), T("PartsRow_BUY/LvNumText"), T("PartsRow_1/LvNumText")));
         string cost = T("PartsRow_1/UsePointText");
+        Assert.Equal("12", cost); // 次のレベル 2 の値段
         Run("PartsRow_1 BuyBtnOn", "wait 0.1");
         Assert.Equal((2, 90 - double.Parse(cost)), (Data.PartsLv[0], Data.TenseiPoint));
         Assert.Equal("2", T("PartsRow_1/LvNumText"));
