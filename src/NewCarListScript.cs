@@ -266,7 +266,7 @@ public class NewCarListScript : MonoBehaviour
     private int StatusRedraw() {
 
         int PayFlg;
-        int ketaflg;
+        int StatusKeta;
 
         double Status;
 
@@ -280,7 +280,7 @@ public class NewCarListScript : MonoBehaviour
 
         PayFlg = 0;
 
-        ketaflg = 0;
+        StatusKeta = 0;
 
         Status = 0;
 
@@ -319,7 +319,7 @@ public class NewCarListScript : MonoBehaviour
             // unowned state. This guard is always true here because NowLv == 0 was handled above.
             if (PDataMSc.GameData.NpcLv[DataNum] - 1 >= 0) {
                 Status = PDataMSc.ExNPCStatusData.param[PDataMSc.GameData.NpcLv[DataNum]].LvSpeed[DataNum];
-                ketaflg = PDataMSc.ExNPCStatusData.param[PDataMSc.GameData.NpcLv[DataNum]].LvSpeedKeta[DataNum];
+                StatusKeta = PDataMSc.ExNPCStatusData.param[PDataMSc.GameData.NpcLv[DataNum]].LvSpeedKeta[DataNum];
 
                 Status *= PDataMSc.NpcSkillNpcSpeedBai;
                 Status *= PDataMSc.NpcSkillAllSpeedBai;
@@ -329,12 +329,12 @@ public class NewCarListScript : MonoBehaviour
                 // scaled by 0.2. The same chain is repeated for the next-level speed below.
                 Status *= 0.2f;
             }
-            MainMSc.KetaView(ref Status, ref ketaflg, false);
+            MainMSc.KetaView(ref Status, ref StatusKeta, false);
 
-            MainMSc.ToCharsNonAllocDouble(Status,ketaflg, ref StatusChars, ref Length,0,0);
+            MainMSc.ToCharsNonAllocDouble(Status,StatusKeta, ref StatusChars, ref Length,0,0);
             SpeedNumText.SetCharArray(StatusChars, 0, Length + 1);
             NowStatus = Status;
-            NowStatusKeta = ketaflg;
+            NowStatusKeta = StatusKeta;
         }
 
         if (NowLv == 0) {
@@ -354,8 +354,8 @@ public class NewCarListScript : MonoBehaviour
             // The course length is rescaled together with Status here. A Lengthflg of 1 from
             // KetaAwase makes EndPoint fall back to the plain BasePoint instead of the
             // speed/length ratio.
-            if (ketaflg != WorkKetaLenpoint) {
-                MainMSc.KetaAwase(ref Status, ref ketaflg, ref LengthPoint , ref WorkKetaLenpoint, ref Lengthflg);
+            if (StatusKeta != WorkKetaLenpoint) {
+                MainMSc.KetaAwase(ref Status, ref StatusKeta, ref LengthPoint , ref WorkKetaLenpoint, ref Lengthflg);
             }
 
 
@@ -487,18 +487,18 @@ public class NewCarListScript : MonoBehaviour
 
         int NowFlg = 0;
 
-        int JisanKetaflg;
+        int JisanCoinKeta;
         int JisanKetaflg2;
 
         double JisanCoin;
 
         JisanCoin = LvPoint;
-        JisanKetaflg = LvPointKeta;
+        JisanCoinKeta = LvPointKeta;
 
         JisanKetaflg2 = 0;
 
-        if (HavePointKeta != JisanKetaflg) {
-            MainMSc.KetaAwase(ref HavePoint, ref HavePointKeta, ref JisanCoin, ref JisanKetaflg, ref JisanKetaflg2);
+        if (HavePointKeta != JisanCoinKeta) {
+            MainMSc.KetaAwase(ref HavePoint, ref HavePointKeta, ref JisanCoin, ref JisanCoinKeta, ref JisanKetaflg2);
         }
 
         HavePoint -= JisanCoin;
@@ -532,25 +532,25 @@ public class NewCarListScript : MonoBehaviour
     private int CheckPointBai(bool lv1flg) {
         int NowFlg = 0;
 
-        int JisanKetaflg;
+        int JisanCoinKeta;
         int JisanKetaflg2;
 
         double JisanCoin;
 
         JisanCoin = LvPoint;
-        JisanKetaflg = LvPointKeta;
+        JisanCoinKeta = LvPointKeta;
 
         JisanKetaflg2 = 0;
 
-        if (HavePointKeta != JisanKetaflg) {
-            MainMSc.KetaAwase(ref HavePoint, ref HavePointKeta, ref JisanCoin, ref JisanKetaflg, ref JisanKetaflg2);
+        if (HavePointKeta != JisanCoinKeta) {
+            MainMSc.KetaAwase(ref HavePoint, ref HavePointKeta, ref JisanCoin, ref JisanCoinKeta, ref JisanKetaflg2);
         }
 
         HavePoint -= JisanCoin;
 
         if (HavePoint >= 0 || lv1flg) {
             Uplv++;
-            if(PayPointKeta != JisanKetaflg) {
+            if(PayPointKeta != JisanCoinKeta) {
                 MainMSc.KetaAwase(ref PayPoint, ref PayPointKeta, ref LvPoint, ref LvPointKeta, ref JisanKetaflg2);
             }
 

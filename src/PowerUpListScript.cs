@@ -1006,10 +1006,10 @@ public class PowerUpListScript : MonoBehaviour {
 
         double _nowPoint = LvPoint;
         int _nowPointKeta = LvPointKeta;
-        int _index = 0;
+        int _ketaflg = 0;
 
         //①まずは桁数を合わせる
-        MainMSc.KetaAwase(ref HavePoint, ref HavePointKeta, ref _nowPoint, ref _nowPointKeta, ref _index);
+        MainMSc.KetaAwase(ref HavePoint, ref HavePointKeta, ref _nowPoint, ref _nowPointKeta, ref _ketaflg);
 
         HavePoint -= _nowPoint;
 
@@ -1018,9 +1018,9 @@ public class PowerUpListScript : MonoBehaviour {
         if (HavePoint >= 0 || lv1flg)
         {//②合わせた状態でレベル１を確認する時点でポイントが0未満だと買えない
             Uplv++;
-            MainMSc.KetaAwase(ref PayPoint, ref PayPointKeta, ref LvPoint, ref LvPointKeta, ref _index);
+            MainMSc.KetaAwase(ref PayPoint, ref PayPointKeta, ref LvPoint, ref LvPointKeta, ref _ketaflg);
             PayPoint += LvPoint;
-            MainMSc.KetaAwase(ref NowStatus, ref NowStatusKeta, ref LvStatus, ref LvStatusKeta, ref _index);
+            MainMSc.KetaAwase(ref NowStatus, ref NowStatusKeta, ref LvStatus, ref LvStatusKeta, ref _ketaflg);
             // PayStatus is the stat gain from the current level to the last counted level, not a
             // sum over levels. For example, a current stat of 120 and a stat of 150 two levels up
             // give +30.
@@ -1046,19 +1046,19 @@ public class PowerUpListScript : MonoBehaviour {
 
         double _nowPoint = LvPoint;
         int _nowPointKeta = LvPointKeta;
-        int _index = 0;
+        int _ketaflg = 0;
 
         //①まずは桁数を合わせる
-        MainMSc.KetaAwase(ref HavePoint, ref HavePointKeta, ref _nowPoint, ref _nowPointKeta, ref _index);
+        MainMSc.KetaAwase(ref HavePoint, ref HavePointKeta, ref _nowPoint, ref _nowPointKeta, ref _ketaflg);
 
         HavePoint -= _nowPoint;
 
         if (HavePoint >= 0 || lv1flg)
         {//②合わせた状態でレベル１を確認する時点でポイントが0未満だと買えない
             Uplv++;
-            MainMSc.KetaAwase(ref PayPoint, ref PayPointKeta, ref LvPoint, ref LvPointKeta, ref _index);
+            MainMSc.KetaAwase(ref PayPoint, ref PayPointKeta, ref LvPoint, ref LvPointKeta, ref _ketaflg);
             PayPoint += LvPoint;
-            MainMSc.KetaAwase(ref NowStatus, ref NowStatusKeta, ref LvStatus, ref LvStatusKeta, ref _index);
+            MainMSc.KetaAwase(ref NowStatus, ref NowStatusKeta, ref LvStatus, ref LvStatusKeta, ref _ketaflg);
             PayStatus = LvStatus - NowStatus;
             PayStatusKeta = LvStatusKeta;
         }

@@ -168,8 +168,8 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 		BGMIntrosource.mute = volume.Mute;
 		BGMLoopsource.mute = volume.Mute;
 		SELoopsource.mute = volume.Mute;
-		foreach (AudioSource cnt in SEsources){
-			cnt.mute = volume.Mute;
+		foreach (AudioSource source in SEsources){
+			source.mute = volume.Mute;
 		}
 	}
 
@@ -182,8 +182,8 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 	//SE音量 vol:設定したいSE音量
 	public void SEVolumeChange(float vol){
 		volume.SE = vol;
-		foreach (AudioSource cnt in SEsources){
-			cnt.volume = volume.SE;
+		foreach (AudioSource source in SEsources){
+			source.volume = volume.SE;
 		}
 		SELoopsource.volume = volume.SE;
 		// OriSEVol is the base volume that AudioSEPlay applies to each one-shot effect.
@@ -340,13 +340,13 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 	public void BGMFadeOut(float tf){
 		// The tween writes only to the loop source and to volume.BGM. The intro source keeps its
 		// volume.
-		DOTween.To(() => volume.BGM, num => BGMLoopsource.volume = volume.BGM = num, 0.0f, tf);
+		DOTween.To(() => volume.BGM, vol => BGMLoopsource.volume = volume.BGM = vol, 0.0f, tf);
 	}
 
 	//BGM Fadein tf:fadein時間
 	public void BGMFadeIn(float tf){
 		// The fade always ends at 0.5, whatever the volume was before.
-		DOTween.To(() => volume.BGM, num => BGMLoopsource.volume = volume.BGM = num, 0.5f, tf);
+		DOTween.To(() => volume.BGM, vol => BGMLoopsource.volume = volume.BGM = vol, 0.5f, tf);
 	}
 
 }

@@ -313,12 +313,12 @@ public class StatusViewScript : MonoBehaviour
             BattleLapNowText.SetCharArray(LapChars, 0, 2);
             MainMSc.ToCharsNonAllocInt( PDataMSc.ExLicenseData.param[PDataMSc.GameData.PlayerRank].BattleLap, ref LapChars, ref Length);
             BattleLapMaxText.SetCharArray(LapChars, 0, Length);
-            double num = PDataMSc.ExLicenseData.param[PDataMSc.GameData.PlayerRank].BattlePoint;
-            num *= PDataMSc.NpcSkillBossPointBai;
-            num *= PDataMSc.PartsSkillEventCoin;
+            double PointNum = PDataMSc.ExLicenseData.param[PDataMSc.GameData.PlayerRank].BattlePoint;
+            PointNum *= PDataMSc.NpcSkillBossPointBai;
+            PointNum *= PDataMSc.PartsSkillEventCoin;
             int keta = PDataMSc.ExLicenseData.param[PDataMSc.GameData.PlayerRank].BattlePointKeta;
-            MainMSc.KetaView( ref num, ref keta, true);
-            MainMSc.ToCharsNonAllocDouble( num, keta, ref LapChars, ref Length);
+            MainMSc.KetaView( ref PointNum, ref keta, true);
+            MainMSc.ToCharsNonAllocDouble( PointNum, keta, ref LapChars, ref Length);
             BattleGetPointText.SetCharArray(LapChars, 0, Length);
 
             if(PDataMSc.ExLicenseData.param[PDataMSc.GameData.PlayerRank].RankUpFlg){
@@ -371,52 +371,52 @@ public class StatusViewScript : MonoBehaviour
         }
 
 
-        int num2 = 0;
+        int StageBackNo = 0;
         //ステージの背景表示を決める
         if((int)PDataMSc.GameData.PlayerLicense <= 4)
         {
-            num2 = 0;
+            StageBackNo = 0;
         }
         else if((int)PDataMSc.GameData.PlayerLicense <= 9)
         {
-            num2 = 1;
+            StageBackNo = 1;
         }
         else if((int)PDataMSc.GameData.PlayerLicense <= 14)
         {
-            num2 = 2;
+            StageBackNo = 2;
         }
         else if((int)PDataMSc.GameData.PlayerLicense <= 19)
         {
-            num2 = 3;
+            StageBackNo = 3;
         }
         else if((int)PDataMSc.GameData.PlayerLicense <= 24)
         {
-            num2 = 4;
+            StageBackNo = 4;
 
         }
         else if((int)PDataMSc.GameData.PlayerLicense <= 29)
         {
-            num2 = 5;
+            StageBackNo = 5;
         }
         else if((int)PDataMSc.GameData.PlayerLicense <= 34)
         {
-            num2 = 6;
+            StageBackNo = 6;
 
         }
         else if((int)PDataMSc.GameData.PlayerLicense <= 39)
         {
-            num2 = 7;
+            StageBackNo = 7;
         }
         else if((int)PDataMSc.GameData.PlayerLicense <= 44)
         {
-            num2 = 8;
+            StageBackNo = 8;
 
         }
         else
         {
-            num2 = 9;
+            StageBackNo = 9;
         }
-        StageBackImage.sprite = StageBackSpriteList[num2];
+        StageBackImage.sprite = StageBackSpriteList[StageBackNo];
         
         // ボス撃破数に応じたStar表示
         ChangeBossStar();
@@ -431,13 +431,13 @@ public class StatusViewScript : MonoBehaviour
         for( i = 0; i < 5; i++) {
             LicenseStar[i].sprite = LicenseStarPre[0];
         }
-        int num = PDataMSc.GameData.LicenseBossNum;
+        int StarNum = PDataMSc.GameData.LicenseBossNum;
         // Stars are capped at 5, and all five are lit once a rank-up is pending, whatever the boss
         // count.
-        if(PDataMSc.RankUpFlg || num > 5){
-            num = 5;
+        if(PDataMSc.RankUpFlg || StarNum > 5){
+            StarNum = 5;
         }
-        for( i = 0; i < num; i++) {
+        for( i = 0; i < StarNum; i++) {
             LicenseStar[i].sprite = LicenseStarPre[1];
         }
     }

@@ -569,7 +569,7 @@ public class TapScript : MonoBehaviour
     {
         // Rank starts at 6th; each of the five rivals that is fewer laps in, or on the same lap
         // but further back, raises the player one place. Ties count as behind.
-        int PP = 6;
+        int Rank = 6;
         //0登録済み
         //p1
         for (int ii = 1; ii < 6; ii++)
@@ -577,7 +577,7 @@ public class TapScript : MonoBehaviour
             //何周差かで
             if (BattleLap[0] > BattleLap[ii])
             {
-                PP--;
+                Rank--;
             }
             else if (BattleLap[0] == BattleLap[ii])
             {
@@ -585,11 +585,11 @@ public class TapScript : MonoBehaviour
                 //コース位置のポジションが大きい＝先に
                 if (BattlePos[0] > BattlePos[ii])
                 {
-                    PP--;
+                    Rank--;
                 }
             }
         }
-        StatusViewSc.BattleRankRedraw(PP, BattleLap[0]);
+        StatusViewSc.BattleRankRedraw(Rank, BattleLap[0]);
     }
 
     //次の対戦相手を再描写
