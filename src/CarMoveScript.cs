@@ -79,7 +79,7 @@ public class CarMoveScript : MonoBehaviour {
 
 	public void SetMyCar(EN_LICENSE_TYPE licensetype){
 
-		CarObj = Instantiate (MyCarObjPre[(int)licensetype]) as GameObject;
+		CarObj = Instantiate (MyCarObjPre[(int)licensetype]);
 
 		CarObj.transform.SetParent (MeshObj.transform);
 
@@ -116,7 +116,7 @@ public class CarMoveScript : MonoBehaviour {
 
 			// The speed is half the rank's maximum per course length, scaled by 10. For example, a
 			// length of 1000 and a speed of 100 x 0.5 gives 0.5.
-			BossMaxSpeed = (float)(10.0f / (double)courselength * maxSpeed);
+			BossMaxSpeed = (float)(10.0f / courselength * maxSpeed);
 		}
 
 		SetBossCar(carnum);
@@ -165,9 +165,9 @@ public class CarMoveScript : MonoBehaviour {
 		// Boss slot 4 uses the next license's car prefab, so MyCarObjPre needs an entry after the
 		// player's license.
 		if (carnum < 4) {
-			CarObj = Instantiate (MyCarObjPre [(int)PDataMSc.GameData.PlayerLicense]) as GameObject;
+			CarObj = Instantiate (MyCarObjPre [(int)PDataMSc.GameData.PlayerLicense]);
 		} else {
-			CarObj = Instantiate (MyCarObjPre [(int)PDataMSc.GameData.PlayerLicense + 1]) as GameObject;
+			CarObj = Instantiate (MyCarObjPre [(int)PDataMSc.GameData.PlayerLicense + 1]);
 		}
 		CarObj.transform.SetParent (MeshObj.transform);
 
@@ -226,7 +226,7 @@ public class CarMoveScript : MonoBehaviour {
 			Destroy (CarObj);
 		}
 
-		CarObj = Instantiate (MyCarObjPre[PDataMSc.ListNpcNum[listnum]]) as GameObject;
+		CarObj = Instantiate (MyCarObjPre[PDataMSc.ListNpcNum[listnum]]);
 
 		CarObj.transform.SetParent (MeshObj.transform);
 

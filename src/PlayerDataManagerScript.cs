@@ -756,7 +756,7 @@ public class PlayerDataManagerScript : SingletonMonoBehaviour<PlayerDataManagerS
             byte[] b = File.ReadAllBytes(szFile);
             byte[] decryptedBytesIn = AesClass.Decrypt(b);
             var packer = new ObjectPacker();
-            gdata = (GameDataClass)packer.Unpack<GameDataClass>(decryptedBytesIn);
+            gdata = packer.Unpack<GameDataClass>(decryptedBytesIn);
         }
         catch (IOException)
         {

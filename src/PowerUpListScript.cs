@@ -978,7 +978,7 @@ public class PowerUpListScript : MonoBehaviour {
             // The rebirth row appears only when both power and torque are at stored level 499 or
             // above and the current rank grants a positive TenseiPoint. Otherwise the row is
             // hidden.
-            if (PDataMSc.GameData.PowerLv >= 499 && PDataMSc.GameData.TorqueLv >= 499 && PDataMSc.ExLicenseData.param[(int)PDataMSc.GameData.PlayerRank].TenseiPoint>0)
+            if (PDataMSc.GameData.PowerLv >= 499 && PDataMSc.GameData.TorqueLv >= 499 && PDataMSc.ExLicenseData.param[PDataMSc.GameData.PlayerRank].TenseiPoint>0)
                 {
                     return 5;
                 }

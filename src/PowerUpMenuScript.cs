@@ -477,7 +477,7 @@ using TMPro;
 	public void	TotalPowerRedraw(bool licenseflg = true)
 	{
 		// パワー総合表示
-		PDataMSc.TotalPower 		= PDataMSc.ExCarStatusData.param[(int)PDataMSc.GameData.PowerLv].Power;
+		PDataMSc.TotalPower 		= PDataMSc.ExCarStatusData.param[PDataMSc.GameData.PowerLv].Power;
 
 		// Skill
 		PDataMSc.TotalPower 	*= PDataMSc.NpcSkillPlayerSpeedBai;
@@ -487,7 +487,7 @@ using TMPro;
 
 		// The digit count is set after the skill multipliers, so those multipliers only scale the
 		// mantissa.
-		PDataMSc.TotalPowerKeta 	= PDataMSc.ExCarStatusData.param[(int)PDataMSc.GameData.PowerLv].PowerKeta;
+		PDataMSc.TotalPowerKeta 	= PDataMSc.ExCarStatusData.param[PDataMSc.GameData.PowerLv].PowerKeta;
 
 		// With licenseflg false the multiplier of the previous licence is used, so PlayerLicense
 		// must be at least 1 in that case.
@@ -500,21 +500,21 @@ using TMPro;
 		}
 		
 		float monbai = 0.0f;
-		monbai += PDataMSc.ExCarStatusData.param[(int)PDataMSc.GameData.EngineLv].PPartsBai1;
-		monbai += PDataMSc.ExCarStatusData.param[(int)PDataMSc.GameData.EcuLv].PPartsBai2;
-		monbai += PDataMSc.ExCarStatusData.param[(int)PDataMSc.GameData.TurboLv].PPartsBai3;
+		monbai += PDataMSc.ExCarStatusData.param[PDataMSc.GameData.EngineLv].PPartsBai1;
+		monbai += PDataMSc.ExCarStatusData.param[PDataMSc.GameData.EcuLv].PPartsBai2;
+		monbai += PDataMSc.ExCarStatusData.param[PDataMSc.GameData.TurboLv].PPartsBai3;
 		// Each of the three part multipliers starts at 1.0, so the sum minus 2 gives the combined
 		// bonus; three parts at 1.0, 1.5 and 1.2 give 3.7 - 2 = 1.7.
 		monbai = monbai - 2.0f;		// 最初にもらえる1.0fは除外する
 		
 		PDataMSc.TotalPower 		*= monbai;
 
-		((TMP_Text)TotalPowTextName).text = TotalNameList[0];
+		TotalPowTextName.text = TotalNameList[0];
 		// KetaView normalises mantissa and digit count before the value is turned into text.
 		MainMSc.KetaView(ref PDataMSc.TotalPower, ref PDataMSc.TotalPowerKeta, false);
 
 		MainMSc.ToCharsNonAllocDouble(PDataMSc.TotalPower, PDataMSc.TotalPowerKeta, ref StatusChars, ref Length, 0, 0);
-		((TMP_Text)TotalPowTextParam).SetCharArray(StatusChars, 0, Length+1);
+		TotalPowTextParam.SetCharArray(StatusChars, 0, Length+1);
 		
 		// 一番パワーを変数に入れる
 		Para1 = PDataMSc.TotalPower;
@@ -533,13 +533,13 @@ using TMPro;
 	public void	TotalTorqueRedraw(bool licenseflg = true)
 	{
 		// 総合表示
-		PDataMSc.TotalTorque 		= PDataMSc.ExCarStatusData.param[(int)PDataMSc.GameData.TorqueLv].Torque;
+		PDataMSc.TotalTorque 		= PDataMSc.ExCarStatusData.param[PDataMSc.GameData.TorqueLv].Torque;
 		
 		// Skill
 		PDataMSc.TotalTorque 	*= PDataMSc.NpcSkillPlayerTorqBai;
 		PDataMSc.TotalTorque 	*= PDataMSc.PartsSkillPlayerTorq;
 
-		PDataMSc.TotalTorqueKeta 	= PDataMSc.ExCarStatusData.param[(int)PDataMSc.GameData.TorqueLv].TorqueKeta;
+		PDataMSc.TotalTorqueKeta 	= PDataMSc.ExCarStatusData.param[PDataMSc.GameData.TorqueLv].TorqueKeta;
 		
 		if (licenseflg) {
 			// Torque uses the licence power multiplier, not a separate torque one.
@@ -551,19 +551,19 @@ using TMPro;
 		}
 		
 		float monbai = 0.0f;
-		monbai += PDataMSc.ExCarStatusData.param[(int)PDataMSc.GameData.ExhaustLv].TPartsBai1;
-		monbai += PDataMSc.ExCarStatusData.param[(int)PDataMSc.GameData.GearBoxLv].TPartsBai2;
-		monbai += PDataMSc.ExCarStatusData.param[(int)PDataMSc.GameData.TransmissionLv].TPartsBai3;
+		monbai += PDataMSc.ExCarStatusData.param[PDataMSc.GameData.ExhaustLv].TPartsBai1;
+		monbai += PDataMSc.ExCarStatusData.param[PDataMSc.GameData.GearBoxLv].TPartsBai2;
+		monbai += PDataMSc.ExCarStatusData.param[PDataMSc.GameData.TransmissionLv].TPartsBai3;
 		monbai = monbai - 2.0f;		// 最初にもらえる1.0fは除外する
 		
 		PDataMSc.TotalTorque 		*= monbai;
 
-		((TMP_Text)TotalTorqTextName).text = TotalNameList[1];
+		TotalTorqTextName.text = TotalNameList[1];
 
 		MainMSc.KetaView(ref PDataMSc.TotalTorque, ref PDataMSc.TotalTorqueKeta, false);
 		
 		MainMSc.ToCharsNonAllocDouble(PDataMSc.TotalTorque, PDataMSc.TotalTorqueKeta, ref StatusChars, ref Length, 0, 0);
-		((TMP_Text)TotalTorqTextParam).SetCharArray(StatusChars, 0, Length+1);
+		TotalTorqTextParam.SetCharArray(StatusChars, 0, Length+1);
 		
 		// トルクを変数に入れる
 		Para1 = PDataMSc.TotalTorque;
@@ -589,7 +589,7 @@ using TMPro;
 		int SpeedKeta = 0;
 		
 		// LapNum+1 means a fresh lap count of 0 still earns one base point.
-		double  Point = (PDataMSc.ExLicenseData.param[(int)PDataMSc.GameData.PlayerRank].BasePoint * (PDataMSc.GameData.LapNum+1));
+		double  Point = (PDataMSc.ExLicenseData.param[PDataMSc.GameData.PlayerRank].BasePoint * (PDataMSc.GameData.LapNum+1));
 		
 		// The NPC truck point skill only counts at half strength here.
 		Point *= PDataMSc.NpcSkillNpcTruckPointBai * 0.5f;
@@ -610,9 +610,9 @@ using TMPro;
 			LenKeta 	= PDataMSc.ExLicenseData.param[PDataMSc.GameData.PlayerRank].CourseLengthKeta;
 			
 			if (PDataMSc.GameData.NpcLv[i] > 0)  {
-				Speed = PDataMSc.ExNPCStatusData.param[(int)PDataMSc.GameData.NpcLv[i]].LvSpeed[i];
+				Speed = PDataMSc.ExNPCStatusData.param[PDataMSc.GameData.NpcLv[i]].LvSpeed[i];
 
-				SpeedKeta = PDataMSc.ExNPCStatusData.param[(int)PDataMSc.GameData.NpcLv[i]].LvSpeedKeta[i];
+				SpeedKeta = PDataMSc.ExNPCStatusData.param[PDataMSc.GameData.NpcLv[i]].LvSpeedKeta[i];
 				
 				Speed 	*= PDataMSc.NpcSkillData.ThisCarMaxSpeedBai[i];	// スキル
 				Speed 	*= PDataMSc.NpcSkillNpcSpeedBai;			// スキル
@@ -622,10 +622,10 @@ using TMPro;
 				MainMSc.KetaAwase(ref Speed, ref SpeedKeta, ref Len, ref LenKeta, ref Ketakoe);
 				
 				//大小比較
-				if ((int)Ketakoe == 1 || (Speed/Len) > 2.0f) {
-					tmpSpeedPoint =  Point * 2.0f * PDataMSc.NpcSkillData.ThisCarTruckPointBai[(int)i];
+				if (Ketakoe == 1 || (Speed/Len) > 2.0f) {
+					tmpSpeedPoint =  Point * 2.0f * PDataMSc.NpcSkillData.ThisCarTruckPointBai[i];
 				} else {
-					tmpSpeedPoint =  (Point * (Speed/Len) * PDataMSc.NpcSkillData.ThisCarTruckPointBai[(int)i]);
+					tmpSpeedPoint =  (Point * (Speed/Len) * PDataMSc.NpcSkillData.ThisCarTruckPointBai[i]);
 				}
 
 			
@@ -649,7 +649,7 @@ using TMPro;
 
 		// PPSを文字化
 		MainMSc.ToCharsNonAllocDouble(PDataMSc.TotalPps, PDataMSc.TotalPpsKeta, ref StatusChars, ref Length, 0, 0);
-		((TMP_Text)TotalPPSTextParam).SetCharArray(StatusChars, 0, Length+1);
+		TotalPPSTextParam.SetCharArray(StatusChars, 0, Length+1);
 	}
 
 	// ショップポイント再描画
@@ -664,12 +664,12 @@ using TMPro;
 
 		// 文字化
 		MainMSc.ToCharsNonAllocDouble(Para1, Para1keta, ref StatusChars, ref Length, 0, 0);
-		((TMP_Text)TotalShopPointTextParam).SetCharArray(StatusChars, 0, Length+1);
+		TotalShopPointTextParam.SetCharArray(StatusChars, 0, Length+1);
 	}
 
 	// 課金ポイント再描画
 	void 	KakinPointRedraw()
 	{
-		((TMP_Text)TotalKakinPointTextParam).SetText("{0}", (float)PDataMSc.GameData.KakinStone);
+		TotalKakinPointTextParam.SetText("{0}", PDataMSc.GameData.KakinStone);
 	}
 }

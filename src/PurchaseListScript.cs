@@ -25,7 +25,7 @@ public class PurchaseListScript : MonoBehaviour {
 
     private int Length = 0;
 
-    private char[] StatusChars = new char[(int)10];
+    private char[] StatusChars = new char[10];
 
     private double Para1 = 0;
     private int Para1Keta = 0;

@@ -271,7 +271,7 @@ public class StatusViewScript : MonoBehaviour
 
         // pos is divided by 40 as the fraction of the current lap; e.g. LapNum 1, pos 20 over 4
         // laps gives LapPar 1.5 and x = -250 + 500 * 1.5 / 4 = -62.5.
-        float LapPar = (float)PDataMSc.GameData.LapNum + ((float)pos/(float)40);
+        float LapPar = (float)PDataMSc.GameData.LapNum + ((float)pos/40f);
         int LapMax = Lapnum;
         // Maps track progress onto a bar from x -250 to +250; only the upper end is clamped, so a
         // negative LapNum or pos would push the car past the left edge.

@@ -183,10 +183,10 @@ public class TapScript : MonoBehaviour
             {
                 TapPoint = 1;
             }
-            TapPoint *= (float)PDataMSc.GameData.PurchaserTapBai;
-            TapPoint *= (float)PDataMSc.GameData.PurchaserTapBaiLv;
+            TapPoint *= PDataMSc.GameData.PurchaserTapBai;
+            TapPoint *= PDataMSc.GameData.PurchaserTapBaiLv;
 
-            TapNumMs[TapNo] += (float)TapPoint;
+            TapNumMs[TapNo] += TapPoint;
             TapFlg = true;
             //タイヤ煙
             CarMoveSc.AfterFireOn();
@@ -278,7 +278,7 @@ public class TapScript : MonoBehaviour
         //桁揃え
         Para1 = NowSpeed;
         Para1Keta = NowSpeedKeta;
-        Para2 = PDataMSc.ExLicenseData.param[PDataMSc.GameData.PlayerRank].CourseLength * (double)2.0f;
+        Para2 = PDataMSc.ExLicenseData.param[PDataMSc.GameData.PlayerRank].CourseLength * 2.0f;
         Para2Keta = PDataMSc.ExLicenseData.param[PDataMSc.GameData.PlayerRank].CourseLengthKeta;
         MainMSc.KetaAwase(ref Para1, ref Para1Keta, ref Para2, ref Para2Keta, ref Ketakoe);
         // The meter is full at twice the course length, read in the course's Keta.
@@ -298,15 +298,15 @@ public class TapScript : MonoBehaviour
         if (MainMSc.TapNGFlg == false)
         {
             //パース対応
-            TapAveS += (float)PDataMSc.GameData.PurchaserAutoNum;
+            TapAveS += PDataMSc.GameData.PurchaserAutoNum;
 
             //パース対応
             if (PDataMSc.GameData.BossMode != EN_BossMode.Boss_Battle)
             {
                 // Auto-tap bonuses from NPC skills and boost apply outside boss battles only; the
                 // purchased auto rate applies in every mode.
-                TapAveS += (float)PDataMSc.NpcSkillPlayerAutoSpeedBai;
-                TapAveS += (float)PDataMSc.BuonusAutoSpeedBai;
+                TapAveS += PDataMSc.NpcSkillPlayerAutoSpeedBai;
+                TapAveS += PDataMSc.BuonusAutoSpeedBai;
             }
         }
 
@@ -355,7 +355,7 @@ public class TapScript : MonoBehaviour
         Para1 = Acceleration;
         Para1Keta = AccelerationKeta;
         // The power meter is full at one fifth of the course length.
-        Para2 = PDataMSc.ExLicenseData.param[PDataMSc.GameData.PlayerRank].CourseLength * (double)0.2f;
+        Para2 = PDataMSc.ExLicenseData.param[PDataMSc.GameData.PlayerRank].CourseLength * 0.2f;
         Para2Keta = PDataMSc.ExLicenseData.param[PDataMSc.GameData.PlayerRank].CourseLengthKeta;
         MainMSc.KetaAwase(ref Para1, ref Para1Keta, ref Para2, ref Para2Keta, ref Ketakoe);
         PowPar =(float)( Para1 / Para2);
