@@ -74,15 +74,15 @@ public class LicenseUpPopupScript : PopupScript
         float PosX=0;
         // Car picture x offset by licence: 4 or below gives -30, 5 to 39 gives -20, 40 to 44 gives
         // -10, and above 44 stays at 0; y is always 90.
-        if ( (int)type <=4)
+        if ( type <= EN_LICENSE_TYPE.LICENCE_G1)
         {
             PosX = -30;
         }
-        else if ((int)type <= 39)
+        else if (type <= EN_LICENSE_TYPE.LICENCE_S1)
         {
             PosX = -20;
         }
-        else if ((int)type <= 44)
+        else if (type <= EN_LICENSE_TYPE.LICENCE_SS1)
         {
             PosX = -10;
         }

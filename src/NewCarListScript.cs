@@ -5,8 +5,8 @@ using DG.Tweening;
 
 /// <summary>
 /// One shop row for a companion car, chosen by DataType. Its slot index is always (int)DataType -
-/// 13, used for NpcLv and the per-car skill arrays, so the enum values for these cars must sit at
-/// 13 and upward.
+/// (int)EN_POWERUP_DATA_TYPE.CAR_G5, used for NpcLv and the per-car skill arrays, so the enum
+/// values for these cars must sit at CAR_G5 (13) and upward.
 /// </summary>
 public class NewCarListScript : MonoBehaviour
 {
@@ -125,7 +125,7 @@ public class NewCarListScript : MonoBehaviour
 
         ketaflg = 0;
 
-        NowLv = PDataMSc.GameData.NpcLv[(int)(DataType) - 13];
+        NowLv = PDataMSc.GameData.NpcLv[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5];
         HavePoint = PDataMSc.GameData.NowMoney;
         HavePointKeta = PDataMSc.GameData.NowMoneyKeta;
 
@@ -288,7 +288,7 @@ public class NewCarListScript : MonoBehaviour
 
         Lengthflg = 0;
 
-        int DataNum = (int)DataType - 13;
+        int DataNum = (int)DataType - (int)EN_POWERUP_DATA_TYPE.CAR_G5;
 
         if (PDataMSc.GameData.CarShopUpNum == EN_PowerUpNumMode.PowerUpNum1) {
             DataUpNum = 1;
@@ -630,7 +630,7 @@ public class NewCarListScript : MonoBehaviour
     /// with the previous text.
     /// </summary>
     private void SkillNameView() {
-        int DataNum = (int)DataType - 13;
+        int DataNum = (int)DataType - (int)EN_POWERUP_DATA_TYPE.CAR_G5;
         EN_NPC_SKILL Skill= EN_NPC_SKILL.NPC_SKILL_NON;
         float SkillBai=1;
 
@@ -709,89 +709,89 @@ public class NewCarListScript : MonoBehaviour
     /// twice.
     /// </summary>
     private void SkillDataSet() {
-        PDataMSc.NpcSkillData.PlayerMaxSpeedBai[(int)(DataType) - 13] = 1;
-        PDataMSc.NpcSkillData.PlayerTorqueBai[(int)(DataType) - 13] = 1;
-        PDataMSc.NpcSkillData.PlayerGripBai[(int)(DataType) - 13] = 1;
-        PDataMSc.NpcSkillData.PlayerTruckPointBai[(int)(DataType) - 13] =1;
-        PDataMSc.NpcSkillData.ThisCarMaxSpeedBai[(int)(DataType) - 13] = 1;
-        PDataMSc.NpcSkillData.ThisCarTruckPointBai[(int)(DataType) - 13] = 1;
-        PDataMSc.NpcSkillData.NPCMaxSpeedBai[(int)(DataType) - 13] = 1;
-        PDataMSc.NpcSkillData.NPCTruckPointBai[(int)(DataType) - 13] = 1;
-        PDataMSc.NpcSkillData.AllCarMaxSpeedBai[(int)(DataType) - 13] = 1;
-        PDataMSc.NpcSkillData.AllCarTruckPointBai[(int)(DataType) - 13] = 1;
-        PDataMSc.NpcSkillData.BossPointBai[(int)(DataType) - 13] = 1;
-        PDataMSc.NpcSkillData.MoviePointBai[(int)(DataType) - 13] = 1;
-        PDataMSc.NpcSkillData.MovieAutoSpeedBai[(int)(DataType) - 13] = 1;
-        PDataMSc.NpcSkillData.MovieNPCSpeedBai[(int)(DataType) - 13] = 1;
+        PDataMSc.NpcSkillData.PlayerMaxSpeedBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] = 1;
+        PDataMSc.NpcSkillData.PlayerTorqueBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] = 1;
+        PDataMSc.NpcSkillData.PlayerGripBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] = 1;
+        PDataMSc.NpcSkillData.PlayerTruckPointBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] =1;
+        PDataMSc.NpcSkillData.ThisCarMaxSpeedBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] = 1;
+        PDataMSc.NpcSkillData.ThisCarTruckPointBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] = 1;
+        PDataMSc.NpcSkillData.NPCMaxSpeedBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] = 1;
+        PDataMSc.NpcSkillData.NPCTruckPointBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] = 1;
+        PDataMSc.NpcSkillData.AllCarMaxSpeedBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] = 1;
+        PDataMSc.NpcSkillData.AllCarTruckPointBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] = 1;
+        PDataMSc.NpcSkillData.BossPointBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] = 1;
+        PDataMSc.NpcSkillData.MoviePointBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] = 1;
+        PDataMSc.NpcSkillData.MovieAutoSpeedBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] = 1;
+        PDataMSc.NpcSkillData.MovieNPCSpeedBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] = 1;
         // Additive skills start from 0 and multiplicative ones from 1, so a car with no such skill
         // leaves the product or sum unchanged.
-        PDataMSc.NpcSkillData.MovieActiveTimePlus[(int)(DataType) - 13] = 0;
-        PDataMSc.NpcSkillData.PlayerAutoSpeedBai[(int)(DataType) - 13] = 0;
-        PDataMSc.NpcSkillData.CriticalTorqueBai[(int)(DataType) - 13] = 1;
-        PDataMSc.NpcSkillData.CriticalKakurituPlus[(int)(DataType) - 13] = 0;
+        PDataMSc.NpcSkillData.MovieActiveTimePlus[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] = 0;
+        PDataMSc.NpcSkillData.PlayerAutoSpeedBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] = 0;
+        PDataMSc.NpcSkillData.CriticalTorqueBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] = 1;
+        PDataMSc.NpcSkillData.CriticalKakurituPlus[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] = 0;
 
 
-        PDataMSc.NpcSkillData.ThisCarMaxSpeedBai[(int)(DataType) - 13] = 1;
-        PDataMSc.NpcSkillData.ThisCarTruckPointBai[(int)(DataType) - 13] = 1;
+        PDataMSc.NpcSkillData.ThisCarMaxSpeedBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] = 1;
+        PDataMSc.NpcSkillData.ThisCarTruckPointBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] = 1;
 
-        for (int i = 0; i < PDataMSc.ExNPCStatusData.param[(int)(DataType) - 13].NPCSkillLv.Length; i++) {
-            if (PDataMSc.ExNPCStatusData.param[(int)(DataType) - 13].NPCSkillLv[i] <= NowLv) {
-                switch (PDataMSc.ExNPCStatusData.param[(int)(DataType) - 13].NPCSkill[i]) {
+        for (int i = 0; i < PDataMSc.ExNPCStatusData.param[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5].NPCSkillLv.Length; i++) {
+            if (PDataMSc.ExNPCStatusData.param[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5].NPCSkillLv[i] <= NowLv) {
+                switch (PDataMSc.ExNPCStatusData.param[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5].NPCSkill[i]) {
                     case EN_NPC_SKILL.PLAYER_MAXSPEED_UP:
-                        PDataMSc.NpcSkillData.PlayerMaxSpeedBai[(int)(DataType) - 13] *= PDataMSc.ExNPCStatusData.param[(int)(DataType) - 13].NPCSkillBai[i];
+                        PDataMSc.NpcSkillData.PlayerMaxSpeedBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] *= PDataMSc.ExNPCStatusData.param[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5].NPCSkillBai[i];
                         break;
                     case EN_NPC_SKILL.PLAYER_TORQ_UP:
-                        PDataMSc.NpcSkillData.PlayerTorqueBai[(int)(DataType) - 13] *= PDataMSc.ExNPCStatusData.param[(int)(DataType) - 13].NPCSkillBai[i];
+                        PDataMSc.NpcSkillData.PlayerTorqueBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] *= PDataMSc.ExNPCStatusData.param[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5].NPCSkillBai[i];
                         break;
                     case EN_NPC_SKILL.PLAYER_GRIP_UP:
-                        PDataMSc.NpcSkillData.PlayerGripBai[(int)(DataType) - 13] *= PDataMSc.ExNPCStatusData.param[(int)(DataType) - 13].NPCSkillBai[i];
+                        PDataMSc.NpcSkillData.PlayerGripBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] *= PDataMSc.ExNPCStatusData.param[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5].NPCSkillBai[i];
                         break;
                     case EN_NPC_SKILL.THIS_MAXSPEED_UP:
-                        PDataMSc.NpcSkillData.ThisCarMaxSpeedBai[(int)(DataType) - 13] *= PDataMSc.ExNPCStatusData.param[(int)(DataType) - 13].NPCSkillBai[i];
+                        PDataMSc.NpcSkillData.ThisCarMaxSpeedBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] *= PDataMSc.ExNPCStatusData.param[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5].NPCSkillBai[i];
                         break;
                     case EN_NPC_SKILL.NPC_MAXSPEED_UP:
-                        PDataMSc.NpcSkillData.NPCMaxSpeedBai[(int)(DataType) - 13] *= PDataMSc.ExNPCStatusData.param[(int)(DataType) - 13].NPCSkillBai[i];
+                        PDataMSc.NpcSkillData.NPCMaxSpeedBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] *= PDataMSc.ExNPCStatusData.param[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5].NPCSkillBai[i];
                         break;
                     case EN_NPC_SKILL.ALL_MAXSPEED_UP:
-                        PDataMSc.NpcSkillData.AllCarMaxSpeedBai[(int)(DataType) - 13] *= PDataMSc.ExNPCStatusData.param[(int)(DataType) - 13].NPCSkillBai[i];
+                        PDataMSc.NpcSkillData.AllCarMaxSpeedBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] *= PDataMSc.ExNPCStatusData.param[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5].NPCSkillBai[i];
                         break;
                     case EN_NPC_SKILL.PLAYER_TRUCKPOINT_UP:
-                        PDataMSc.NpcSkillData.PlayerTruckPointBai[(int)(DataType) - 13] *= PDataMSc.ExNPCStatusData.param[(int)(DataType) - 13].NPCSkillBai[i];
+                        PDataMSc.NpcSkillData.PlayerTruckPointBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] *= PDataMSc.ExNPCStatusData.param[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5].NPCSkillBai[i];
                         break;
                     case EN_NPC_SKILL.THIS_TRUCKPOINT_UP:
-                        PDataMSc.NpcSkillData.ThisCarTruckPointBai[(int)(DataType) - 13] *= PDataMSc.ExNPCStatusData.param[(int)(DataType) - 13].NPCSkillBai[i];
+                        PDataMSc.NpcSkillData.ThisCarTruckPointBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] *= PDataMSc.ExNPCStatusData.param[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5].NPCSkillBai[i];
                         break;
                     case EN_NPC_SKILL.NPC_TRUCKPOINT_UP:
-                        PDataMSc.NpcSkillData.NPCTruckPointBai[(int)(DataType) - 13] *= PDataMSc.ExNPCStatusData.param[(int)(DataType) - 13].NPCSkillBai[i];
+                        PDataMSc.NpcSkillData.NPCTruckPointBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] *= PDataMSc.ExNPCStatusData.param[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5].NPCSkillBai[i];
                         break;
                     case EN_NPC_SKILL.ALL_TRUCKPOINT_UP:
-                        PDataMSc.NpcSkillData.AllCarTruckPointBai[(int)(DataType) - 13] *= PDataMSc.ExNPCStatusData.param[(int)(DataType) - 13].NPCSkillBai[i];
+                        PDataMSc.NpcSkillData.AllCarTruckPointBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] *= PDataMSc.ExNPCStatusData.param[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5].NPCSkillBai[i];
                         break;
                     case EN_NPC_SKILL.BOSS_POINT_UP:
-                        PDataMSc.NpcSkillData.BossPointBai[(int)(DataType) - 13] *= PDataMSc.ExNPCStatusData.param[(int)(DataType) - 13].NPCSkillBai[i];
+                        PDataMSc.NpcSkillData.BossPointBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] *= PDataMSc.ExNPCStatusData.param[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5].NPCSkillBai[i];
                         break;
                     case EN_NPC_SKILL.MOVIE_POINT_UP:
-                        PDataMSc.NpcSkillData.MoviePointBai[(int)(DataType) - 13] *= PDataMSc.ExNPCStatusData.param[(int)(DataType) - 13].NPCSkillBai[i];
+                        PDataMSc.NpcSkillData.MoviePointBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] *= PDataMSc.ExNPCStatusData.param[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5].NPCSkillBai[i];
                         break;
                     case EN_NPC_SKILL.MOVIE_AUTOSPEED_UP:
-                        PDataMSc.NpcSkillData.MovieAutoSpeedBai[(int)(DataType) - 13] *= PDataMSc.ExNPCStatusData.param[(int)(DataType) - 13].NPCSkillBai[i];
+                        PDataMSc.NpcSkillData.MovieAutoSpeedBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] *= PDataMSc.ExNPCStatusData.param[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5].NPCSkillBai[i];
                         break;
                     case EN_NPC_SKILL.MOVIE_NPCSPEED_UP:
-                        PDataMSc.NpcSkillData.MovieNPCSpeedBai[(int)(DataType) - 13] *= PDataMSc.ExNPCStatusData.param[(int)(DataType) - 13].NPCSkillBai[i];
+                        PDataMSc.NpcSkillData.MovieNPCSpeedBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] *= PDataMSc.ExNPCStatusData.param[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5].NPCSkillBai[i];
                         break;
                     case EN_NPC_SKILL.MOVIE_ACTIVETIME_UP:
                         // The active-time bonus is truncated to an integer, so a fractional
                         // multiplier such as 2.5 adds only 2.
-                        PDataMSc.NpcSkillData.MovieActiveTimePlus[(int)(DataType) - 13] += (int)PDataMSc.ExNPCStatusData.param[(int)(DataType) - 13].NPCSkillBai[i];
+                        PDataMSc.NpcSkillData.MovieActiveTimePlus[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] += (int)PDataMSc.ExNPCStatusData.param[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5].NPCSkillBai[i];
                         break;
                     case EN_NPC_SKILL.PLAYER_AUTOSPEED_UP:
-                        PDataMSc.NpcSkillData.PlayerAutoSpeedBai[(int)(DataType) - 13] += PDataMSc.ExNPCStatusData.param[(int)(DataType) - 13].NPCSkillBai[i];
+                        PDataMSc.NpcSkillData.PlayerAutoSpeedBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] += PDataMSc.ExNPCStatusData.param[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5].NPCSkillBai[i];
                         break;
                     case EN_NPC_SKILL.CRITICAL_TORQ_UP:
-                        PDataMSc.NpcSkillData.CriticalTorqueBai[(int)(DataType) - 13] *= PDataMSc.ExNPCStatusData.param[(int)(DataType) - 13].NPCSkillBai[i];
+                        PDataMSc.NpcSkillData.CriticalTorqueBai[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] *= PDataMSc.ExNPCStatusData.param[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5].NPCSkillBai[i];
                         break;
                     case EN_NPC_SKILL.CRITICAL_KAKURITU_UP:
-                        PDataMSc.NpcSkillData.CriticalKakurituPlus[(int)(DataType) - 13] += PDataMSc.ExNPCStatusData.param[(int)(DataType) - 13].NPCSkillBai[i];
+                        PDataMSc.NpcSkillData.CriticalKakurituPlus[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5] += PDataMSc.ExNPCStatusData.param[(int)(DataType) - (int)EN_POWERUP_DATA_TYPE.CAR_G5].NPCSkillBai[i];
                         break;
                     default:
                         break;

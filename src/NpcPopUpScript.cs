@@ -54,7 +54,7 @@ public class NpcPopUpScript : PopupScript {
         int StatusParam3Keta;
         
         // 車番号算出
-        npcnum = (int)CarType - 13;
+        npcnum = (int)CarType - (int)EN_POWERUP_DATA_TYPE.CAR_G5;
         
         // 車外見
         CarIcon.sprite = CarIconSpritePre[npcnum];

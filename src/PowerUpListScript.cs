@@ -285,7 +285,7 @@ public class PowerUpListScript : MonoBehaviour {
         // EN_POWERUP_DATA_TYPE would move rows to the other setting.
         if (DataType <= EN_POWERUP_DATA_TYPE.TUNE_MISSION)
         {
-            if (PDataMSc.GameData.MyCarUpNum == 0)
+            if (PDataMSc.GameData.MyCarUpNum == EN_PowerUpNumMode.PowerUpNum1)
             {
                 DataUpNum = 1;
             }
@@ -307,7 +307,7 @@ public class PowerUpListScript : MonoBehaviour {
         }
         else
         {
-            if (PDataMSc.GameData.CarShopUpNum == 0)
+            if (PDataMSc.GameData.CarShopUpNum == EN_PowerUpNumMode.PowerUpNum1)
             {
                 DataUpNum = 1;
             }

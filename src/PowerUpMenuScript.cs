@@ -311,7 +311,7 @@ using TMPro;
 			// The up count cycles through modes 0, 1, 2 and back to PowerUpNum1; with PowerUpNum1
 			// at 0 the order is 0 → 1 → 2 → 0. The value also indexes MyCarUpNumTextObj, so it
 			// must stay below that array's length.
-			if ((int)PDataMSc.GameData.MyCarUpNum >= 2)
+			if (PDataMSc.GameData.MyCarUpNum >= EN_PowerUpNumMode.PowerUpNum100)
 			{
 				PDataMSc.GameData.MyCarUpNum = EN_PowerUpNumMode.PowerUpNum1;
 			}
@@ -324,7 +324,7 @@ using TMPro;
 		{
 			// Every view other than my car, including the parts and paid shops, steps the car shop
 			// count.
-			if ((int)PDataMSc.GameData.CarShopUpNum >= 2)
+			if (PDataMSc.GameData.CarShopUpNum >= EN_PowerUpNumMode.PowerUpNum100)
 			{
 				PDataMSc.GameData.CarShopUpNum = EN_PowerUpNumMode.PowerUpNum1;
 			}

@@ -373,41 +373,41 @@ public class StatusViewScript : MonoBehaviour
 
         int StageBackNo = 0;
         //ステージの背景表示を決める
-        if((int)PDataMSc.GameData.PlayerLicense <= 4)
+        if(PDataMSc.GameData.PlayerLicense <= EN_LICENSE_TYPE.LICENCE_G1)
         {
             StageBackNo = 0;
         }
-        else if((int)PDataMSc.GameData.PlayerLicense <= 9)
+        else if(PDataMSc.GameData.PlayerLicense <= EN_LICENSE_TYPE.LICENCE_F1)
         {
             StageBackNo = 1;
         }
-        else if((int)PDataMSc.GameData.PlayerLicense <= 14)
+        else if(PDataMSc.GameData.PlayerLicense <= EN_LICENSE_TYPE.LICENCE_E1)
         {
             StageBackNo = 2;
         }
-        else if((int)PDataMSc.GameData.PlayerLicense <= 19)
+        else if(PDataMSc.GameData.PlayerLicense <= EN_LICENSE_TYPE.LICENCE_D1)
         {
             StageBackNo = 3;
         }
-        else if((int)PDataMSc.GameData.PlayerLicense <= 24)
+        else if(PDataMSc.GameData.PlayerLicense <= EN_LICENSE_TYPE.LICENCE_C1)
         {
             StageBackNo = 4;
 
         }
-        else if((int)PDataMSc.GameData.PlayerLicense <= 29)
+        else if(PDataMSc.GameData.PlayerLicense <= EN_LICENSE_TYPE.LICENCE_B1)
         {
             StageBackNo = 5;
         }
-        else if((int)PDataMSc.GameData.PlayerLicense <= 34)
+        else if(PDataMSc.GameData.PlayerLicense <= EN_LICENSE_TYPE.LICENCE_A1)
         {
             StageBackNo = 6;
 
         }
-        else if((int)PDataMSc.GameData.PlayerLicense <= 39)
+        else if(PDataMSc.GameData.PlayerLicense <= EN_LICENSE_TYPE.LICENCE_S1)
         {
             StageBackNo = 7;
         }
-        else if((int)PDataMSc.GameData.PlayerLicense <= 44)
+        else if(PDataMSc.GameData.PlayerLicense <= EN_LICENSE_TYPE.LICENCE_SS1)
         {
             StageBackNo = 8;
 
