@@ -83,11 +83,11 @@ public class AdManager : SingletonMonoBehaviour<AdManager> {
 		// Copies created by later scene loads destroy themselves, so the first instance is kept
 		// across scenes.
 		if (this != SingletonMonoBehaviour<AdManager>.Instance){
-			UnityEngine.Object.Destroy(this.gameObject);
+			Destroy(this.gameObject);
 			return;
 		}
 		
-		UnityEngine.Object.DontDestroyOnLoad(this);
+		DontDestroyOnLoad(this);
 
 		CustomBannerFlg = false;
 

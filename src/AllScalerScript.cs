@@ -1,8 +1,6 @@
 using UnityEngine;
 
 public class AllScalerScript : MonoBehaviour {
-	public AllScalerScript() {}
-
 	private void Awake()
 	{
 		float RateXY = (float)Screen.width / (float)Screen.height;

@@ -92,7 +92,7 @@ public class DialogScript : MonoBehaviour
             StartBtnObj.SetActive(true);
             // Pause mode centres the restart button; ResultAction moves it to x=160 to sit beside
             // the home button.
-            RestartBtnObj.gameObject.transform.localPosition = new Vector3(0, 0, 0);
+            RestartBtnObj.transform.localPosition = new Vector3(0, 0, 0);
         }
         else if (mode == 2 || mode == 3)
         {
@@ -107,7 +107,7 @@ public class DialogScript : MonoBehaviour
             {
                 // The losing result is turned 180 degrees, presumably to face the player across
                 // the device.
-                ResultObj.gameObject.transform.localRotation = Quaternion.Euler(0, 0, 180);
+                ResultObj.transform.localRotation = Quaternion.Euler(0, 0, 180);
             }
             HomeBtnObj.SetActive(false);
             RestartBtnObj.SetActive(false);
@@ -174,7 +174,7 @@ public class DialogScript : MonoBehaviour
 
         HomeBtnObj.SetActive(true);
         RestartBtnObj.SetActive(true);
-        RestartBtnObj.gameObject.transform.localPosition = new Vector3(160f, 0f, 0f);
+        RestartBtnObj.transform.localPosition = new Vector3(160f, 0f, 0f);
         ScoreObj.SetActive(true);
 
         // レビューカウントが0よりおおきければ1を引く

@@ -718,8 +718,7 @@ public class PlayerDataManagerScript : SingletonMonoBehaviour<PlayerDataManagerS
     {
         string szFileName = getDataFileName();
 
-        bool result = File.Exists(szFileName);
-        if (!result)
+        if (!File.Exists(szFileName))
         {
             DataInit();
             SetDebData();

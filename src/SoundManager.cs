@@ -329,9 +329,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>
 
 	//SE再生処理 se_kind:種類, douji_non_flg:同時に複数鳴るかどうか
 	public void PlaySE(EN_SE_SYSTEM se_kind, bool douji_non_flg=false){
-		int index;
-		index = (int)se_kind;
-		AudioSEPlay(index, douji_non_flg);
+		AudioSEPlay((int)se_kind, douji_non_flg);
 
 
 	}

@@ -291,7 +291,7 @@ public class StatusViewScript : MonoBehaviour
     public void BossModeView()
     {
         if(PDataMSc.GameData.BossMode == EN_BossMode.Boss_Battle){
-            LicenseBtnObj.gameObject.SetActive(false);
+            LicenseBtnObj.SetActive(false);
             PointObj.SetActive(false);
             StageProgressObj.SetActive(false);
             BossTryBtnObj.SetActive(false);
@@ -332,7 +332,7 @@ public class StatusViewScript : MonoBehaviour
         }else{
             LicenseNumImage.sprite = BattleRankSpriteList[(int)PDataMSc.GameData.PlayerLicense];
             // バトル中に消したボタンを戻す
-            LicenseBtnObj.gameObject.SetActive(true);
+            LicenseBtnObj.SetActive(true);
             LicenseStarObj.SetActive(true);
             LineBtnObj.SetActive(true);
             SpecialBtnObj.SetActive(true);
@@ -364,7 +364,7 @@ public class StatusViewScript : MonoBehaviour
         }else if(PDataMSc.GameData.BossMode == EN_BossMode.Boss_Stay){
             BossTryBtnObj.SetActive(true);
         }else{
-            LicenseBtnObj.gameObject.SetActive(false);
+            LicenseBtnObj.SetActive(false);
             BossGiveUpBtnObj.SetActive(true);
             PointObj.SetActive(false);
             StageProgressObj.SetActive(false);

@@ -15,9 +15,9 @@ public class TextChangeLangage : MonoBehaviour
     {
         string currentLanguage = Application.systemLanguage.ToString();
         if (currentLanguage == "Japanese") {
-            base.gameObject.GetComponent<TextMeshProUGUI>().text = JapaneseText;
+            gameObject.GetComponent<TextMeshProUGUI>().text = JapaneseText;
         } else {
-            base.gameObject.GetComponent<TextMeshProUGUI>().text = EnglishText;
+            gameObject.GetComponent<TextMeshProUGUI>().text = EnglishText;
         }
     }
 }

@@ -86,7 +86,7 @@ public class WebViewScript : MonoBehaviour {
 		Debug.Log("WebviewTapNG");
 		SingletonMonoBehaviour<PlayerDataManagerScript>.Instance.MyWebDialogFlg = false;
 		SingletonMonoBehaviour<PlayerDataManagerScript>.Instance.WebViewFlg = false;
-		UnityEngine.Object.Destroy(webViewObject.gameObject);
+		Destroy(webViewObject.gameObject);
 
 		yield return null;
 
@@ -107,7 +107,7 @@ public class WebViewScript : MonoBehaviour {
 		Debug.Log("WebviewTapNG");
 		SingletonMonoBehaviour<PlayerDataManagerScript>.Instance.MyWebDialogFlg = false;
 		SingletonMonoBehaviour<PlayerDataManagerScript>.Instance.WebViewFlg = false;
-		UnityEngine.Object.Destroy(webViewObject.gameObject);
+		Destroy(webViewObject.gameObject);
 
 		webViewObject = null;
 
