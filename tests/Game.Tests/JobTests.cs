@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// JOBS.md の仕事ごとに 1 つ、起動と同じシーンとコマンドで確かめる。
+/// ゲームの仕事ごとに 1 つ、起動と同じシーンとコマンドで確かめる。
 /// </summary>
 public class JobTests : GameTest
 {

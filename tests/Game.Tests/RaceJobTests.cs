@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// JOBS.md の 4（ステージクリア）、5（ボスバトル）、8（転生）、15（ボーナス箱と動画）、16（放置コイン）を
+/// ステージクリア、ボスバトル、転生、ボーナス箱と動画、放置コインを
 /// 起動と同じコマンドで確かめる。長いプレイの代わりにデータだけ先に置き、確かめる操作はボタンとフレームで行う。
 /// </summary>
 public class RaceJobTests : GameTest

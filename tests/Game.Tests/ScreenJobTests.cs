@@ -5,7 +5,7 @@ using Xunit;
 using static SceneKit;
 
 /// <summary>
-/// JOBS.md 13, 14, 17–24：設定・LINE・広告・ウェブビュー・サウンド・ダイアログ・レイアウト・特別ボタン・フィールド表。
+/// 設定・LINE・広告・ウェブビュー・サウンド・ダイアログ・レイアウト・特別ボタン・フィールド表を確かめる。
 /// </summary>
 public class ScreenJobTests : GameTest
 {
