@@ -33,7 +33,7 @@ public class PurchaseListScript : MonoBehaviour {
 
     private float Redrawtime = 0;
 
-    private System.TimeSpan Time1;
+    private System.TimeSpan ZanTime;
 
     private int UseDiaNum = 0;
 
@@ -121,11 +121,11 @@ public class PurchaseListScript : MonoBehaviour {
                 KounyuBtnObj.SetActive(false);
                 HatudouBackObj.SetActive(true);
 
-                Time1 = PDataMSc.GameData.PurchaserPowerTime - System.DateTime.Now;
+                ZanTime = PDataMSc.GameData.PurchaserPowerTime - System.DateTime.Now;
 
                 // Hours come from TotalHours so a boost longer than a day shows e.g. 26:05:09
                 // rather than wrapping at 24.
-                ZanTimeText.SetText(((int)Time1.TotalHours).ToString() + ":" + Time1.Minutes.ToString("00") + ":" + Time1.Seconds.ToString("00"));
+                ZanTimeText.SetText(((int)ZanTime.TotalHours).ToString() + ":" + ZanTime.Minutes.ToString("00") + ":" + ZanTime.Seconds.ToString("00"));
 
                 // Locked while the boost runs so it cannot be bought again until it ends.
                 BuyBtnLockFlg = true;
@@ -148,9 +148,9 @@ public class PurchaseListScript : MonoBehaviour {
                 KounyuBtnObj.SetActive(false);
                 HatudouBackObj.SetActive(true);
 
-                Time1 = PDataMSc.GameData.PurchaserTapTime - System.DateTime.Now;
+                ZanTime = PDataMSc.GameData.PurchaserTapTime - System.DateTime.Now;
 
-                ZanTimeText.SetText(((int)Time1.TotalHours).ToString() + ":" + Time1.Minutes.ToString("00") + ":" + Time1.Seconds.ToString("00"));
+                ZanTimeText.SetText(((int)ZanTime.TotalHours).ToString() + ":" + ZanTime.Minutes.ToString("00") + ":" + ZanTime.Seconds.ToString("00"));
 
                 BuyBtnLockFlg = true;
 
@@ -172,9 +172,9 @@ public class PurchaseListScript : MonoBehaviour {
                 KounyuBtnObj.SetActive(false);
                 HatudouBackObj.SetActive(true);
 
-                Time1 = PDataMSc.GameData.PurchaserAutoTime - System.DateTime.Now;
+                ZanTime = PDataMSc.GameData.PurchaserAutoTime - System.DateTime.Now;
 
-                ZanTimeText.SetText(((int)Time1.TotalHours).ToString() + ":" + Time1.Minutes.ToString("00") + ":" + Time1.Seconds.ToString("00"));
+                ZanTimeText.SetText(((int)ZanTime.TotalHours).ToString() + ":" + ZanTime.Minutes.ToString("00") + ":" + ZanTime.Seconds.ToString("00"));
 
                 BuyBtnLockFlg = true;
 
